@@ -3,10 +3,13 @@ using System;
 using System.Collections.Generic;
 
 using Prime31;
+using Billing;
 
 public class GUIManager : MonoBehaviour {
 
 	private string bundleVersion = "1.2.3";
+
+	private string premiumProductId = "premium";
 
 	/// <summary>
 	/// The radial octagon prefab.
@@ -353,7 +356,7 @@ public class GUIManager : MonoBehaviour {
 		
 		loggingInToGameServices = true;
 		
-		inAppBillingSupported = false;
+		inAppBillingSupported = BillingService.IsSupported();
 		buyingProductInProgress = false;
 		queryingProductsInProgress = false;
 		restoringPurchaseInProgress = false;
@@ -1732,11 +1735,31 @@ public class GUIManager : MonoBehaviour {
 	public void RestorePurchase()
 	{
 				Debug.Log("restore");
+		if (inAppBillingSupported && !restoringPurchaseInProgress)
+		{
+			restoringPurchaseInProgress = true;
+			BillingService.Restore(premiumProductId, (paid) => { restoringPurchaseInProgress = false; PremiumAnswered(paid); });
+		}
 	}
 	
 	public void PurchasePremium()
 	{
 		Debug.Log("purchase");
+		if (inAppBillingSupported && !buyingProductInProgress)
+		{
+			buyingProductInProgress = true;
+			BillingService.Purchase(premiumProductId, (paid) => { buyingProductInProgress = false; PremiumAnswered(paid); });
+		}
+	}
+
+	private void PremiumAnswered(bool paid)
+	{
+		if (paid)
+		{
+			octagonManager.SetPremium();
+			premiumCorner.Hide();
+			HidePremium();
+		}
 	}
 	
 	public void OpenWebPage(String url)
