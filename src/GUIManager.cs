@@ -1982,7 +1982,11 @@ public class GUIManager : MonoBehaviour {
 		if (pauseStatus && !modalScreen.IsVisible && !alertViewScreen.IsVisible && currentScreen == gameScreen 
 		    && !tapControlsScreen.IsVisible  && !swipeControlsScreen.IsVisible  && !standaloneControlsScreen.IsVisible) 
 		{
-			ShowTVPause ();
+			if(octagonManager._AndroidTV){
+				ShowTVPause ();
+			}else{
+				ShowPauseGame();
+			}
 		}
 	}
 }

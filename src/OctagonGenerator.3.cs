@@ -11,7 +11,7 @@ public partial class OctagonGenerator : MonoBehaviour
 	private void Generator0062 ()
 	{
 		// head on, big space + circle
-		if (CallGeneratorVariant ("0060")) {
+		if (CallGeneratorVariant ("0062")) {
 			return;
 		}
 

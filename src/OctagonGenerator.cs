@@ -170,12 +170,13 @@ public partial class OctagonGenerator : MonoBehaviour {
         {
             int randGen = RandomInt(tmp);
             // Only a generator that cleared canRepeatPrevGenerator blocks a repeat. prevGen starts
-            // at -1, so the first draw is never blocked. The random offset wraps within 0..tmp.
+            // at -1, so the first draw is never blocked. The random offset, 1..tmp, wraps within
+            // 0..tmp and never lands on prevGen again.
             if (!canRepeatPrevGenerator)
             {
                  if (randGen == prevGen)
                 {
-                    randGen = prevGen + RandomInt(tmp);
+                    randGen = prevGen + RandomInt(1, tmp);
                     randGen %= tmp + 1;
                 }
             }
@@ -599,11 +600,11 @@ public partial class OctagonGenerator : MonoBehaviour {
     }
 
     /// <summary>
-    /// C# % keeps the sign of its operand, so the result is in 0..7 only for a non-negative side.
+    /// C# % keeps the sign of its operand, so 8 is added back: the result is in 0..7 for any side.
     /// </summary>
     int ClampSide(int side)
     {
-        return side % 8;
+        return (side % 8 + 8) % 8;
     }
 
     /// <summary>

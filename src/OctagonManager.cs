@@ -123,9 +123,9 @@ public class OctagonManager : MonoBehaviour
             lastPlayedLevelIndex = highestFinishedLevelIndex + 1;
         }
 
-        // Endless mode cannot stay on from a stored value unless premium is unlocked. The
-        // _AndroidTV flag is not checked here.
-        if (!isPremium)
+        // Endless mode cannot stay on from a stored value unless premium is unlocked; the
+        // Android TV build counts as premium.
+        if (!IsPremium())
         {
             isEndlessMode = false;
         }

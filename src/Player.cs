@@ -13,7 +13,7 @@ public class Player : MonoBehaviour {
 	public Material playerShadowMaterial;
 
 	public float acceleration = 1.1f;
-	public float decceleration = 1.1f;
+	public float decceleration = 0.9f;
 	public float moveAnimationDuration = 10f / 60f;
 	public float jumpAnimationDuration = 20f / 60f;
 	public float fallAnimationDuration = 60f / 60f;
