@@ -67,7 +67,6 @@ public class AudioManager : MonoBehaviour
 		else
 		{
 			musicSource.Stop();
-			effectsSource.Stop();
 		}
 	}
 
@@ -85,8 +84,7 @@ public class AudioManager : MonoBehaviour
 	{
 		if (isSoundEnabled)
 		{
-			effectsSource.clip = effect;
-			effectsSource.Play();
+			effectsSource.PlayOneShot(effect);
 		}
 	}
 

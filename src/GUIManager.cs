@@ -1632,6 +1632,8 @@ public class GUIManager : MonoBehaviour {
 		
 		String[] congratz = new String[]{"CRITICAL HIT!", "EPIC!", "AMAZEBALLS!", "WHAT A BELTER!", "BRILLIANT!", "PERFECTION!", "CHECK YOU OUT!", "THAT'S HOW IT'S DONE!"};
 		tvFinishScreen._CongratzLabel.Text =  congratz[(int)(UnityEngine.Random.value*(congratz.Length-1)+0.5)];
+
+		tvFinishScreen.Activate();
 		
 		octagonManager.SetControlsHelpShownCount(octagonManager.GetControlsHelpShownCount()+3);
 		

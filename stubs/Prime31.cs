@@ -69,6 +69,14 @@ namespace Prime31
 			}
 		}
 
+		/// <summary>A new start of the app: no alert open, nobody listening.</summary>
+		internal static void Reset()
+		{
+			EtceteraAndroid.OpenAlert = null;
+			alertButtonClickedEvent = null;
+			alertCancelledEvent = null;
+		}
+
 		/// <summary>The player dismisses the open alert.</summary>
 		public static void CancelAlert()
 		{

@@ -107,7 +107,11 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return playing && !paused; } }
 
+		/// <summary>The clips played over whatever plays, in order.</summary>
+		internal List<AudioClip> oneShots = new List<AudioClip>();
+
 		public void Play() { playing = clip != null; paused = false; }
+		public void PlayOneShot(AudioClip oneShot) { oneShots.Add(oneShot); }
 		public void Stop() { playing = false; paused = false; }
 		public void Pause() { paused = true; }
 		public void UnPause() { paused = false; }
