@@ -21,12 +21,6 @@ namespace UnityEngine
 
 		public Vector3 origin;
 
-		public Ray(Vector3 origin, Vector3 direction)
-		{
-			this.origin = origin;
-			rayDirection = direction.normalized;
-		}
-
 		/// <summary>Normalized when set, as the engine does.</summary>
 		public Vector3 direction
 		{

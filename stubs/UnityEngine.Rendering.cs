@@ -18,8 +18,6 @@ namespace UnityEngine
 
 	public class ParticleSystemRenderer : Renderer { }
 
-	public class Shader : Object { }
-
 	public class Material : Object
 	{
 		private Dictionary<string, object> values = new Dictionary<string, object>();
@@ -27,7 +25,6 @@ namespace UnityEngine
 		public Material() { name = "Material"; }
 
 		public void SetFloat(string property, float value) { values[property] = value; }
-		public float GetFloat(string property) { object v; return values.TryGetValue(property, out v) ? (float)v : 0f; }
 		public void SetColor(string property, Color value) { values[property] = value; }
 		public Color GetColor(string property) { object v; return values.TryGetValue(property, out v) ? (Color)v : new Color(0f, 0f, 0f, 0f); }
 	}
@@ -103,7 +100,6 @@ namespace UnityEngine
 
 		public AudioClip clip;
 		public bool loop;
-		public float volume = 1f;
 
 		public bool isPlaying { get { return playing && !paused; } }
 

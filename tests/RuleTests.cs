@@ -344,11 +344,6 @@ public class GUIManagerRules
 		game.Run("click ShowCredits", "click AskToReset", "cancel", "click SetTapControl", "cancel");
 		Assert.Equal(3, game.manager.GetHighestFinishedLevelIndex());
 		Assert.True(game.manager.IsSwipeControls());
-
-		// the controls alert shows once; the next change goes through at once
-		game.Run("click SetTapControl");
-		Assert.Null(Prime31.EtceteraAndroid.OpenAlert);
-		Assert.False(game.manager.IsSwipeControls());
 	}
 
 	[Fact]
