@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// What the Android TV screens share: a remote's up and down (the Vertical axis and the D-pad axes
@@ -93,7 +94,7 @@ public class TVScreen : MonoBehaviour
 
 	private void MoveFocus(int direction)
 	{
-		System.Collections.Generic.List<dfButton> visibleButtons = new System.Collections.Generic.List<dfButton>();
+		List<dfButton> visibleButtons = new List<dfButton>();
 		foreach (dfButton button in buttons)
 		{
 			if (button.IsVisible)
