@@ -58,7 +58,7 @@ public class Game
 	public GUIManager gui { get { return scene.gui; } }
 	public OctagonManager manager { get { return scene.manager; } }
 	public Player player { get { return scene.player; } }
-	public string Screen_ { get { return gui.getCurrentScreen().name; } }
+	public string CurrentScreen { get { return gui.getCurrentScreen().name; } }
 
 	public Game Run(params string[] commands)
 	{
@@ -137,8 +137,6 @@ public class Game
 		Set(player, "side", last.GetSide());
 		return this;
 	}
-
-	public Game Frames(int count) { return Run("frames " + count); }
 
 	/// <summary>Runs frames until the screen changes from the game screen, at most count.</summary>
 	public Game PlayUntilOver(int count)

@@ -14,7 +14,7 @@ public class JobTests
 	public void StartShowsTheMainMenuAndTheControlsAlertOnTheFirstLaunch()
 	{
 		Game game = new Game(firstLaunch: true);
-		Assert.Equal("mainMenuScreen", game.Screen_);
+		Assert.Equal("mainMenuScreen", game.CurrentScreen);
 		Assert.True(game.gui.mainMenuScreenClassicPanel.IsVisible);
 		Assert.Equal("wSBSpeakerOn_r", game.gui.mainMenuScreenSoundButton.BackgroundSprite);
 		Assert.Contains("versionLabel: 1.2.3", game.Describe());
@@ -34,14 +34,14 @@ public class JobTests
 		Assert.True(game.manager.IsEndlessMode());
 		Assert.True(game.gui.mainMenuScreenEndlessPanel.IsVisible);
 		game.Run("tap 500 300");
-		Assert.Equal("premiumScreen", game.Screen_);
+		Assert.Equal("premiumScreen", game.CurrentScreen);
 		game.Run("click HidePremium");
-		Assert.Equal("mainMenuScreen", game.Screen_);
+		Assert.Equal("mainMenuScreen", game.CurrentScreen);
 
 		game.Run("drag -300", "frames 60");
 		Assert.False(game.manager.IsEndlessMode());
 		game.Run("press Fire1");
-		Assert.Equal("startGameScreen", game.Screen_);
+		Assert.Equal("startGameScreen", game.CurrentScreen);
 	}
 
 	[Fact]
@@ -56,7 +56,7 @@ public class JobTests
 		Assert.True(game.gui.startGameScreenHeaderPracticeLabel.IsVisible);
 		Assert.Contains("PRACTICE LEVEL <b>2</b>", game.gui.startGameScreenHeaderPracticeLabel.Text);
 		game.Run("press Fire1");
-		Assert.Equal("gameScreen", game.Screen_);
+		Assert.Equal("gameScreen", game.CurrentScreen);
 	}
 
 	[Fact]
@@ -87,7 +87,7 @@ public class JobTests
 	public void FallOnAGapEndsInTheGameOverScreen()
 	{
 		Game game = new Game().Play().Walls(30f, Vector2.zero, 0).PlayUntilOver(600);
-		Assert.Equal("gameOverScreen", game.Screen_);
+		Assert.Equal("gameOverScreen", game.CurrentScreen);
 		Assert.Equal("LEVEL <b>1</b>", game.gui.gameOverScreenHeaderLabel.Text);
 		Assert.True(game.gui.gameOverScreenResultsNewBestLabel.IsVisible);
 		string last = (game.Distance / game.manager.GetLevelLength() * 100f).ToString("0.00") + "%";
@@ -95,14 +95,14 @@ public class JobTests
 		Assert.True(game.gui.gameOverScreenRegenerateButtonHelp.IsVisible);
 
 		game.Run("press Fire1");
-		Assert.Equal("gameScreen", game.Screen_);
+		Assert.Equal("gameScreen", game.CurrentScreen);
 		game.Walls(20f, Vector2.zero, 0).PlayUntilOver(600);
 		Assert.True(game.gui.gameOverScreenResultsBestLabel.IsVisible);
 		game.Run("click RegenerateAndRestartLevelFromSidebar");
-		Assert.Equal("gameScreen", game.Screen_);
+		Assert.Equal("gameScreen", game.CurrentScreen);
 		Assert.True(PlayerPrefs.HasKey("regenerateLevelHelpShown"));
 		game.Walls(30f, Vector2.zero, 0).PlayUntilOver(600).Run("press Fire2");
-		Assert.Equal("startGameScreen", game.Screen_);
+		Assert.Equal("startGameScreen", game.CurrentScreen);
 	}
 
 	[Fact]
@@ -112,7 +112,7 @@ public class JobTests
 		try
 		{
 			Game game = new Game(prefsFile: file).Play().NearEnd(20f).PlayUntilOver(600);
-			Assert.Equal("finishScreen", game.Screen_);
+			Assert.Equal("finishScreen", game.CurrentScreen);
 			Assert.Contains(">1</span>", game.gui.finishScreenHeaderLabel.Text);
 			Assert.NotEqual(string.Empty, game.gui.finishScreenCongratzLabel.Text);
 			Assert.Equal("TAP TO PLAY NEXT", game.gui.finishScreenFooterLabel.Text);
@@ -121,7 +121,7 @@ public class JobTests
 			Assert.Equal(0, game.manager.GetHighestFinishedLevelIndex());
 			game.Run("press Fire1", "press Fire1");
 			Assert.Equal(1, game.manager.GetCurrentLevelIndex());
-			Assert.Equal("gameScreen", game.Screen_);
+			Assert.Equal("gameScreen", game.CurrentScreen);
 		}
 		finally
 		{
@@ -134,7 +134,7 @@ public class JobTests
 	{
 		Game game = new Game(prefs: new Dictionary<string, float> { { "highestFinishedLevelIndex", 2 }, { "currentLevelIndex", 3 } });
 		game.Play().NearEnd(20f).PlayUntilOver(600);
-		Assert.Equal("finishScreen", game.Screen_);
+		Assert.Equal("finishScreen", game.CurrentScreen);
 		Assert.Contains("review prompt: RATE OCTAGON", game.Printed);
 	}
 
@@ -142,14 +142,14 @@ public class JobTests
 	public void PauseShowsTheLevelResumesAndQuitsToTheStartScreen()
 	{
 		Game game = new Game().Play().Run("frames 10", "press Fire3");
-		Assert.Equal("pauseScreen", game.Screen_);
+		Assert.Equal("pauseScreen", game.CurrentScreen);
 		Assert.Equal("LEVEL <b>1</b>", game.gui.pauseScreenHeaderLabel.Text);
 		game.Run("press Fire3");
-		Assert.Equal("gameScreen", game.Screen_);
+		Assert.Equal("gameScreen", game.CurrentScreen);
 		game.Run("pause");
-		Assert.Equal("pauseScreen", game.Screen_);
+		Assert.Equal("pauseScreen", game.CurrentScreen);
 		game.Run("click QuitGame");
-		Assert.Equal("startGameScreen", game.Screen_);
+		Assert.Equal("startGameScreen", game.CurrentScreen);
 	}
 
 	[Fact]
@@ -162,7 +162,7 @@ public class JobTests
 		game.Run("drag -20", "frames 900");
 		Assert.Equal("2", game.gui.selectLevelScreenLevelLabel.Text);
 		game.Run("tap 500 300");
-		Assert.Equal("gameScreen", game.Screen_);
+		Assert.Equal("gameScreen", game.CurrentScreen);
 		Assert.Equal(1, game.manager.GetCurrentLevelIndex());
 		game.Run("press Fire1", "press Fire3");
 		Assert.Equal("PRACTICE LEVEL <b>2</b>", game.gui.pauseScreenHeaderLabel.Text);
@@ -181,7 +181,7 @@ public class JobTests
 		Assert.Equal(1.055f * 60f, game.player.maxSpeed, 2);
 
 		game.Walls(1f, Vector2.zero, 0).PlayUntilOver(600);
-		Assert.Equal("gameOverScreen", game.Screen_);
+		Assert.Equal("gameOverScreen", game.CurrentScreen);
 		Assert.Contains(" sec", game.gui.gameOverScreenResultsLastLabel.Text);
 		Assert.True(PlayerPrefs.GetFloat("longestTime") > 1.5f);
 		OctagonPart first = game.Parts[0];
@@ -196,14 +196,14 @@ public class JobTests
 		game.gui.ShowPremium();
 		game.Run("click PurchasePremium", "click RestorePurchase");
 		Assert.False(game.manager.IsPremium());
-		Assert.Equal("premiumScreen", game.Screen_);
+		Assert.Equal("premiumScreen", game.CurrentScreen);
 		Assert.Contains("billing: purchase premium: not paid", game.Printed);
 
 		game.Run("click HidePremium");
 		BillingService.MarkPaid("premium");
 		game.Run("click ShowPremium", "click PurchasePremium");
 		Assert.True(game.manager.IsPremium());
-		Assert.Equal("mainMenuScreen", game.Screen_);
+		Assert.Equal("mainMenuScreen", game.CurrentScreen);
 		Assert.False(game.gui.premiumCorner.IsVisible);
 		game.gui.ShowMainMenu();
 		Assert.False(game.gui.mainMenuScreenWarningPanel.IsVisible);
@@ -275,27 +275,27 @@ public class JobTests
 	public void AndroidTVIsPlayedWithTheArrowsFire1AndFire2()
 	{
 		Game game = new Game(androidTV: true);
-		Assert.Equal("tvMainMenuScreen", game.Screen_);
+		Assert.Equal("tvMainMenuScreen", game.CurrentScreen);
 		game.Run("press Fire1", "press Fire2");
-		Assert.Equal("tvPauseScreen", game.Screen_);
+		Assert.Equal("tvPauseScreen", game.CurrentScreen);
 		game.Run("press Fire1");
-		Assert.Equal("gameScreen", game.Screen_);
+		Assert.Equal("gameScreen", game.CurrentScreen);
 		game.Walls(0f).PlayUntilOver(600);
-		Assert.Equal("tvGameOverScreen", game.Screen_);
+		Assert.Equal("tvGameOverScreen", game.CurrentScreen);
 		Assert.True(game.gui.tvGameOverScreen._RegenerateButton.IsVisible);
 		game.Run("axis Vertical -1", "axis Vertical 0", "press Fire1");
-		Assert.Equal("gameScreen", game.Screen_);
+		Assert.Equal("gameScreen", game.CurrentScreen);
 		game.NearEnd(20f).PlayUntilOver(600);
-		Assert.Equal("tvFinishScreen", game.Screen_);
+		Assert.Equal("tvFinishScreen", game.CurrentScreen);
 		game.Run("press Fire1");
-		Assert.Equal("gameScreen", game.Screen_);
+		Assert.Equal("gameScreen", game.CurrentScreen);
 
 		game.Run("press Fire2", "axis Axis6 1", "axis Axis6 0", "press Fire1", "axis Vertical -1", "axis Vertical 0", "axis Vertical -1", "axis Vertical 0", "press Fire1");
-		Assert.Equal("tvSettingsScreen", game.Screen_);
+		Assert.Equal("tvSettingsScreen", game.CurrentScreen);
 		game.Run("axis Vertical -1", "axis Vertical 0", "press Fire1");
-		Assert.Equal("tvControlsScreen", game.Screen_);
+		Assert.Equal("tvControlsScreen", game.CurrentScreen);
 		game.Run("press Fire2");
-		Assert.Equal("tvSettingsScreen", game.Screen_);
+		Assert.Equal("tvSettingsScreen", game.CurrentScreen);
 		game.Run("press Fire2", "press Fire2");
 		Assert.True(Engine.QuitRequested);
 	}

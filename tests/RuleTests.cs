@@ -251,7 +251,7 @@ public class PlayerRules
 		game.Play().Walls(2000f, Vector2.zero, 0, g.LeftPivot(Vector2.zero, 0), 0).Run("frames 30", "axis Horizontal -1", "axis Horizontal 0", "frames 20");
 		Assert.Equal(0, game.Side);
 		Assert.Equal(g.LeftPivot(Vector2.zero, 0).x, Game.Get<Vector2>(game.player, "pivot").x, 3);
-		Assert.Equal("gameScreen", game.Screen_);
+		Assert.Equal("gameScreen", game.CurrentScreen);
 	}
 
 	[Fact]
