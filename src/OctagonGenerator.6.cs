@@ -670,7 +670,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 		}
 
 		if(generatorVariant == GeneratorVariant.OnlySingles) {
-			currentSide += leftOrRight;
+			currentSide -= leftOrRight;
 			currentSide = ClampSide(currentSide);
 		}
 	}

@@ -452,7 +452,7 @@ public partial class OctagonGenerator : MonoBehaviour {
         for (int i = 0; i < 8; i++)
         {
             if (UnityEngine.Random.value < 0.1)
-                AddObstacle(fromPos + 15, pivot, side);
+                AddObstacle(fromPos + 15, pivot, i);
             lastOctPart = AddPart(fromPos, fromPos + 100, pivot, i);
         }
         return lastOctPart;

@@ -382,6 +382,7 @@ public class OctagonManager : MonoBehaviour
     public void RegenerateLevel()
     {
         lastPlayedLevelIndex = currentLevelIndex;
+        PlayerPrefs.SetInt("lastPlayedLevelIndex", lastPlayedLevelIndex);
 
         CreateNewLevel();
     }

@@ -57,6 +57,8 @@ public class JobTests
 		Assert.Contains("PRACTICE LEVEL <b>2</b>", game.gui.startGameScreenHeaderPracticeLabel.Text);
 		game.Run("press Fire1");
 		Assert.Equal("gameScreen", game.CurrentScreen);
+		game.Start();
+		Assert.Equal(1, game.manager.GetLastPlayedLevelIndex());
 	}
 
 	[Fact]

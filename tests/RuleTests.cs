@@ -199,6 +199,14 @@ public class OctagonGeneratorRules
 	}
 
 	[Fact]
+	public void TheDoubleQuadStripEndsOnTheSideOfItsLastPanel()
+	{
+		OctagonGenerator generator = new Game().scene.generator;
+		List<string> layout = WithNumbers(new Constant(0), () => Pattern(generator, "Generator1050"));
+		Assert.Equal(int.Parse(layout.Last().Split(' ')[0]), Game.Get<int>(generator, "currentSide"));
+	}
+
+	[Fact]
 	public void SideAndPivotHelpersStepAroundTheOctagon()
 	{
 		OctagonGenerator generator = new Game().scene.generator;
