@@ -48,9 +48,10 @@ public partial class OctagonGenerator : MonoBehaviour {
     int MAX_GENERATORS_EASY = 6;
 
     /// <summary>
-    /// The order of this list is the order in which patterns unlock: tmp only grows, and it picks
-    /// from index 0 up to tmp. The length must stay equal to MAX_GENERATORS (38), because tmp is
-    /// capped at MAX_GENERATORS - 1 and used as an index.
+    /// The order of this list is the order in which patterns unlock: maxGeneratorIndex only grows,
+    /// and it picks from index 0 up to maxGeneratorIndex. The length must stay equal to
+    /// MAX_GENERATORS (38), because maxGeneratorIndex is capped at MAX_GENERATORS - 1 and used as
+    /// an index.
     /// </summary>
     int[] generatorTypes = {
                                0, 1, 30, 40, 50, 60, 10, 53, 55, 56, 31, 41, 51, 52, 54, 70, 73, 72, 62, 11, 1053, 1054,
@@ -114,7 +115,7 @@ public partial class OctagonGenerator : MonoBehaviour {
         currentSide = 0;
         currentOctagonPart = null;
         canRepeatPrevGenerator = true;
-        int tmp = 0;
+        int maxGeneratorIndex = 0;
 
 
         if (isEndlessMode)
@@ -122,7 +123,7 @@ public partial class OctagonGenerator : MonoBehaviour {
             // The endless thresholds used below, 1322.5, 3967.5 and 5290, are 5%, 15% and 20% of
             // this length.
             levelLength = 26450;
-            tmp = MAX_GENERATORS_EASY - 1;
+            maxGeneratorIndex = MAX_GENERATORS_EASY - 1;
             difficultyMaxGenTypes = 0;
             difficultyMultiplier = 0.5f;
         }
@@ -140,12 +141,12 @@ public partial class OctagonGenerator : MonoBehaviour {
             // This scales the length by maxSpeed / 45. A maxSpeed of 90 turns 1240 into 2480.
             levelLength *= (player.maxSpeed / 60.0f) / 0.75f;
 
-            // tmp is the inclusive top index into generatorTypes. Level 0 gives 5 (the first six
-            // entries), and each level unlocks two more. Level 16 reaches 37, and higher levels
-            // stay capped there.
-            tmp = MAX_GENERATORS_EASY - 1 + selectedLevel*2;
-            if (tmp >= MAX_GENERATORS)
-                tmp = MAX_GENERATORS - 1;
+            // maxGeneratorIndex is the inclusive top index into generatorTypes. Level 0 gives 5 (the
+            // first six entries), and each level unlocks two more. Level 16 reaches 37, and higher
+            // levels stay capped there.
+            maxGeneratorIndex = MAX_GENERATORS_EASY - 1 + selectedLevel*2;
+            if (maxGeneratorIndex >= MAX_GENERATORS)
+                maxGeneratorIndex = MAX_GENERATORS - 1;
 
             // The number of reachable generator variants is 0 for levels 0-2, 1 for levels 3-5 and
             // 2 for level 6 and up.
@@ -168,16 +169,16 @@ public partial class OctagonGenerator : MonoBehaviour {
         int prevGen = -1;
         while (currentZ < levelLength)
         {
-            int randGen = RandomInt(tmp);
+            int randGen = RandomInt(maxGeneratorIndex);
             // Only a generator that cleared canRepeatPrevGenerator blocks a repeat. prevGen starts
-            // at -1, so the first draw is never blocked. The random offset, 1..tmp, wraps within
-            // 0..tmp and never lands on prevGen again.
+            // at -1, so the first draw is never blocked. The random offset, 1..maxGeneratorIndex,
+            // wraps within 0..maxGeneratorIndex and never lands on prevGen again.
             if (!canRepeatPrevGenerator)
             {
                  if (randGen == prevGen)
                 {
-                    randGen = prevGen + RandomInt(1, tmp);
-                    randGen %= tmp + 1;
+                    randGen = prevGen + RandomInt(1, maxGeneratorIndex);
+                    randGen %= maxGeneratorIndex + 1;
                 }
             }
 
@@ -223,19 +224,20 @@ public partial class OctagonGenerator : MonoBehaviour {
                     difficultyMultiplier = 1.0f;
 
                 if (currentZ < 1322.5f)
-                    tmp = MAX_GENERATORS_EASY - 1;
+                    maxGeneratorIndex = MAX_GENERATORS_EASY - 1;
                 else
                 {
                     // In endless mode the pool stays at the first six entries until z 1322.5, then
                     // widens linearly over the next 3967.5 units. At z 3306.25, alpha is 0.5 and
-                    // tmp = 6 + 16 - 1 = 21. From z 5290 on, all 38 entries are in play.
+                    // maxGeneratorIndex = 6 + 16 - 1 = 21. From z 5290 on, all 38 entries are in
+                    // play.
                     float alpha = (currentZ - 1322.5f) / 3967.5f;
                     int generatorDifference = MAX_GENERATORS - MAX_GENERATORS_EASY;
-                    tmp = MAX_GENERATORS_EASY + (int)(alpha * generatorDifference);
-                    tmp = tmp - 1;
+                    maxGeneratorIndex = MAX_GENERATORS_EASY + (int)(alpha * generatorDifference);
+                    maxGeneratorIndex = maxGeneratorIndex - 1;
                 }
-                if (tmp >= MAX_GENERATORS)
-                    tmp = MAX_GENERATORS - 1;
+                if (maxGeneratorIndex >= MAX_GENERATORS)
+                    maxGeneratorIndex = MAX_GENERATORS - 1;
 
 
                 if (currentZ < 1322.5f)
