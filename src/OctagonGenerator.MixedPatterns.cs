@@ -6,8 +6,6 @@ public partial class OctagonGenerator : MonoBehaviour
     {
         // each part will be fit to the previous one in a straight way
         Classic = 0,
-        // the name the quad generators give the same value
-        OnlySingles = Classic,
         
         // each part will be fit to the pivot of the previous part 
         // changing the side of the pivot between the neighboring ones

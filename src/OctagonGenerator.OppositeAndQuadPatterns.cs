@@ -343,9 +343,9 @@ public partial class OctagonGenerator : MonoBehaviour {
 			currentSide = currentOctagonPart.GetSide();
 			pivot = currentOctagonPart.GetPivot();
 			currentZ -= fillSize;
-			// OnlySingles shifts one side left or right before the first panel, and the shift is
-			// undone at the end if the last draw was OnlySingles again.
-			if(generatorVariant == GeneratorVariant.OnlySingles) {
+			// Classic shifts one side left or right before the first panel, and the shift is
+			// undone at the end if the last draw was Classic again.
+			if(generatorVariant == GeneratorVariant.Classic) {
 				currentSide += leftOrRight;
 				currentSide = ClampSide(currentSide);
 			}
@@ -355,7 +355,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 		while (restDistance > 0 && currentZ < levelLength) {
 
 			OctagonPart newOctagon = null;
-			if(generatorVariant == GeneratorVariant.OnlySingles) {
+			if(generatorVariant == GeneratorVariant.Classic) {
 				if(!currentOctagonPart) {
 					newOctagon = AddPart(checkOctagonZ, checkOctagonZ + firstSize, pivot, currentSide);
 				} else {
@@ -390,7 +390,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 			// outward panels at random.
 			generatorVariant = (GeneratorVariant)RandomInt(2);
 
-			if(generatorVariant == GeneratorVariant.OnlySingles) {
+			if(generatorVariant == GeneratorVariant.Classic) {
 				currentSide = currentOctagonPart.GetSide();
 				currentSide += leftOrRight;
 				currentSide = ClampSide(currentSide);
@@ -406,7 +406,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 
 		// The end adjustment checks only the last drawn variant, not the one used for the last
 		// panel placed.
-		if(generatorVariant == GeneratorVariant.OnlySingles) {
+		if(generatorVariant == GeneratorVariant.Classic) {
 			currentSide = currentSide - leftOrRight;
 			currentSide = ClampSide(currentSide);
 		}
@@ -437,7 +437,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 			currentSide = currentOctagonPart.GetSide();
 			pivot = currentOctagonPart.GetPivot();
 			currentZ -= fillSize;
-			if(generatorVariant == GeneratorVariant.OnlySingles) {
+			if(generatorVariant == GeneratorVariant.Classic) {
 				currentSide += leftOrRight;
 				currentSide = ClampSide(currentSide);
 			}
@@ -447,7 +447,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 		while (restDistance > 0 && currentZ < levelLength) {
 
 			OctagonPart newOctagon = null;
-			if(generatorVariant == GeneratorVariant.OnlySingles) {
+			if(generatorVariant == GeneratorVariant.Classic) {
 				if(!currentOctagonPart) {
 					newOctagon = AddPart(checkOctagonZ, checkOctagonZ + firstSize, pivot, currentSide);
 				} else {
@@ -486,14 +486,14 @@ public partial class OctagonGenerator : MonoBehaviour {
 			checkOctagonZ += firstSize - fillSize;
 			generatorVariant = (GeneratorVariant)RandomInt(2);
 			
-			if(generatorVariant == GeneratorVariant.OnlySingles) {
+			if(generatorVariant == GeneratorVariant.Classic) {
 				currentSide = currentOctagonPart.GetSide();
 				currentSide += leftOrRight;
 				currentSide = ClampSide(currentSide);
 			}
 		}
 
-		if(generatorVariant == GeneratorVariant.OnlySingles) {
+		if(generatorVariant == GeneratorVariant.Classic) {
 			currentSide = currentSide - leftOrRight;
 			currentSide = ClampSide(currentSide);
 		}
@@ -534,7 +534,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 			// Each pass lays a pair of panels at the same Z: one on currentSide and a second
 			// beside it or on a linked part.
 			partLeft = AddPart(checkOctagonZ, checkOctagonZ + firstSize, pivot, currentSide);
-			if(generatorVariant == GeneratorVariant.OnlySingles) {
+			if(generatorVariant == GeneratorVariant.Classic) {
 				currentSide += leftOrRight;
 				currentSide = ClampSide(currentSide);
 				partRight = AddPart(checkOctagonZ, checkOctagonZ + firstSize, pivot, currentSide);
@@ -574,9 +574,9 @@ public partial class OctagonGenerator : MonoBehaviour {
 		currentSide = currentSide - 4;
 		currentSide = ClampSide(currentSide);
 		// Either panel of the final pair, chosen at random, becomes the part the next generator
-		// continues from. For OnlySingles, choosing the left panel also steps the side back by the
+		// continues from. For Classic, choosing the left panel also steps the side back by the
 		// same shift.
-		if(generatorVariant == GeneratorVariant.OnlySingles) {
+		if(generatorVariant == GeneratorVariant.Classic) {
 			if(RandomInt(1) != 0) {
 				currentOctagonPart = partLeft;
 				currentSide -= leftOrRight;
@@ -619,7 +619,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 			currentSide = currentOctagonPart.GetSide();
 			pivot = currentOctagonPart.GetPivot();
 			currentZ -= fillSize;
-			if(generatorVariant == GeneratorVariant.OnlySingles) {
+			if(generatorVariant == GeneratorVariant.Classic) {
 				currentSide += leftOrRight;
 				currentSide = ClampSide(currentSide);
 			}
@@ -633,7 +633,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 
 		while (restDistance > 0 && currentZ < levelLength) {
 
-			if(generatorVariant == GeneratorVariant.OnlySingles) {
+			if(generatorVariant == GeneratorVariant.Classic) {
 				currentOctagonPart = AddPart(checkOctagonZ, checkOctagonZ + firstSize, pivot, currentSide);
 			} else if(generatorVariant == GeneratorVariant.SideMove) {
 				if(!currentOctagonPart) {
@@ -661,7 +661,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 			checkOctagonZ += firstSize - fillSize;
 			generatorVariant = (GeneratorVariant)RandomInt(2);
 			leftOrRight *= -1;
-			if(generatorVariant == GeneratorVariant.OnlySingles) {
+			if(generatorVariant == GeneratorVariant.Classic) {
 				pivot = currentOctagonPart.GetPivot();
 				currentSide = currentOctagonPart.GetSide();
 				currentSide += leftOrRight;
@@ -669,7 +669,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 			}
 		}
 
-		if(generatorVariant == GeneratorVariant.OnlySingles) {
+		if(generatorVariant == GeneratorVariant.Classic) {
 			currentSide -= leftOrRight;
 			currentSide = ClampSide(currentSide);
 		}
@@ -711,7 +711,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 		while (restDistance > 0 && currentZ < levelLength) {
 
 			OctagonPart newOctagon = null;
-			if(generatorVariant == GeneratorVariant.OnlySingles) {
+			if(generatorVariant == GeneratorVariant.Classic) {
 				newOctagon = AddPart(checkOctagonZ, checkOctagonZ + firstSize, pivot, currentSide);
 			} else if(generatorVariant == GeneratorVariant.SideMove) {
 				// stepSize counts down from 3. On the first panel of each group the part is laid
@@ -751,7 +751,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 			if(stepSize == 0) {
 				stepSize = 3;
 				currentSide += 4;
-			} else if(generatorVariant == GeneratorVariant.OnlySingles) {
+			} else if(generatorVariant == GeneratorVariant.Classic) {
 				currentSide += leftOrRight;
 			}
 			currentSide = ClampSide(currentSide);
@@ -795,14 +795,14 @@ public partial class OctagonGenerator : MonoBehaviour {
 		while (restDistance > 0 && currentZ < levelLength) {
 			
 			OctagonPart newOctagon = null;
-			if(generatorVariant == GeneratorVariant.OnlySingles) {
+			if(generatorVariant == GeneratorVariant.Classic) {
 				newOctagon = AddPart(checkOctagonZ, checkOctagonZ + firstSize, pivot, currentSide);
 			} else if(generatorVariant == GeneratorVariant.SideMove) {
 				if(!currentOctagonPart || stepSize == 3) {
 					newOctagon = AddPart(checkOctagonZ, checkOctagonZ + firstSize, pivot, currentSide);
 				} else if(leftOrRight == 1) {
 					// The neighbour panel is placed relative to currentSide, which may already
-					// include the OnlySingles shift, not the previous part's own side.
+					// include the Classic shift, not the previous part's own side.
 					newOctagon = AddNextPart(checkOctagonZ, checkOctagonZ + firstSize, currentOctagonPart.GetPivot(), currentSide, true);
 				} else {
 					newOctagon = AddNextPart(checkOctagonZ, checkOctagonZ + firstSize, currentOctagonPart.GetPivot(), currentSide, false);
@@ -837,7 +837,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 				// This variant flips the direction again at every group boundary, so each group
 				// repeats the same left/right order instead of continuing to alternate.
 				leftOrRight *= -1;
-			} else if(generatorVariant == GeneratorVariant.OnlySingles) {
+			} else if(generatorVariant == GeneratorVariant.Classic) {
 				currentSide += leftOrRight;
 			}
 			currentSide = ClampSide(currentSide);
@@ -884,7 +884,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 		while (restDistance > 0 && currentZ < levelLength) {
 			
 			OctagonPart newOctagon = null;
-			if(generatorVariant == GeneratorVariant.OnlySingles) {
+			if(generatorVariant == GeneratorVariant.Classic) {
 				newOctagon = AddPart(checkOctagonZ, checkOctagonZ + firstSize, pivot, currentSide);
 			} else if(generatorVariant == GeneratorVariant.SideMove) {
 				if(!currentOctagonPart || stepSize == 2) {
@@ -921,7 +921,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 			if(stepSize == 0) {
 				stepSize = 2;
 				currentSide += 4;
-			} else if(generatorVariant == GeneratorVariant.OnlySingles) {
+			} else if(generatorVariant == GeneratorVariant.Classic) {
 				currentSide += leftOrRight;
 			}
 			currentSide = ClampSide(currentSide);
