@@ -320,8 +320,7 @@ public partial class OctagonGenerator : MonoBehaviour
             for (int i = 1; i <= obstaclesNum; i++)
             {
                 float obstaclePos = partFromPos + partBlockLength * i;
-                OctagonPart octagonPart = AddObstacle(obstaclePos, randomPart.GetPivot(), randomPart.GetSide());
-                int side = octagonPart.GetSide();
+                AddObstacle(obstaclePos, randomPart.GetPivot(), randomPart.GetSide());
 
             }
 
@@ -438,8 +437,7 @@ public partial class OctagonGenerator : MonoBehaviour
             }
 
             // add one obstacle
-            OctagonPart octagonPart = AddObstacle(partFromPos + partOffset, pivot, currentSide);
-            int side = octagonPart.GetSide();
+            AddObstacle(partFromPos + partOffset, pivot, currentSide);
             
             // recalculate the current Z to the end of vertical block between two parts
             partFromPos += partLength;            

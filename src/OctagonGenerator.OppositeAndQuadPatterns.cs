@@ -28,7 +28,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 		float baseJumpDistance = sideLength - fillLength;
 		// The segment count is always even (2, 4 or 6), so each loop pass, which places two panels
 		// and subtracts leftW twice, uses up the budget in pairs.
-		float restDistance = (float)((segments - 1) * baseJumpDistance + sideLength - 5f);
+		float restDistance = (segments - 1) * baseJumpDistance + sideLength - 5f;
 		PrepareContinuity(fillLength);
 		float currentZConn = currentZ;
 		float prevZ = currentZ;
@@ -69,8 +69,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 				useSide = sideLineRight;
 			}
 			float obstacleZ = currentZConn + sideLength * 0.5f;
-			OctagonPart obstacle = AddObstacle(obstacleZ, useSide.GetPivot(), useSide.GetSide());
-			obstacle.GetSide();
+			AddObstacle(obstacleZ, useSide.GetPivot(), useSide.GetSide());
 			restDistance -= leftW;
 			prevCurrentZ = currentZ;
 			currentZ += leftW;
@@ -100,7 +99,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 		}
 
 		float baseJumpDistance = sideLength - fillLength;
-		float restDistance = (float)((segments - 1) * baseJumpDistance + sideLength - 5f);
+		float restDistance = (segments - 1) * baseJumpDistance + sideLength - 5f;
 		PrepareContinuity(fillLength);
 		float currentZConn = currentZ;
 		float prevZ = currentZ;
@@ -204,8 +203,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 			} else {
 				AddOutPart(checkOctagonZ, checkOctagonZ + secondSize, currentOctagonPart.GetPivot(), currentSide, false);
 			}
-			OctagonPart obstacle = AddObstacle(checkOctagonZ + thirdSize, currentOctagonPart.GetPivot(), currentSide);
-			obstacle.GetSide();
+			AddObstacle(checkOctagonZ + thirdSize, currentOctagonPart.GetPivot(), currentSide);
 			checkOctagonZ += firstSize;
 		}
 		
@@ -249,8 +247,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 			} else {
 				newOctagon = AddOutPart(checkOctagonZ, checkOctagonZ + secondSize, currentOctagonPart.GetPivot(), currentSide, false);
 			}
-			OctagonPart obstacle = AddObstacle(checkOctagonZ + thirdSize, currentOctagonPart.GetPivot(), currentSide);
-			obstacle.GetSide();
+			AddObstacle(checkOctagonZ + thirdSize, currentOctagonPart.GetPivot(), currentSide);
 			// The second branch comes off the first branch's pivot and side, in the same
 			// direction, giving a two-step branch with its own obstacle.
 			if(leftOrRight == 1) {
@@ -258,7 +255,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 			} else {
 				AddOutPart(checkOctagonZ, checkOctagonZ + secondSize, newOctagon.GetPivot(), newOctagon.GetSide(), false);
 			}
-			obstacle = AddObstacle(checkOctagonZ + thirdSize, newOctagon.GetPivot(), newOctagon.GetSide());
+			AddObstacle(checkOctagonZ + thirdSize, newOctagon.GetPivot(), newOctagon.GetSide());
 			checkOctagonZ += firstSize;
 		}
 		currentZ += maxSegmentSizes;
@@ -308,8 +305,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 			} else {
 				AddOutPart(flowCheckOctagonZ, flowCheckOctagonZ + fourthSize * 2, currentOctagonPart.GetPivot(), currentSide, true);
 			}
-			OctagonPart obstacle = AddObstacle(checkOctagonZ + thirdSize, currentOctagonPart.GetPivot(), currentSide);
-			obstacle.GetSide();
+			AddObstacle(checkOctagonZ + thirdSize, currentOctagonPart.GetPivot(), currentSide);
 			checkOctagonZ += firstSize;
 		}
 		
@@ -694,7 +690,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 
 		float baseJumpDistance = firstSize - fillSize;
 
-		float restDistance = (float)((sideQuads -1) * baseJumpDistance + firstSize - 5f);
+		float restDistance = (sideQuads -1) * baseJumpDistance + firstSize - 5f;
 		PrepareContinuity(fillSize);
 		Vector2 pivot = new Vector2();
 		if(currentOctagonPart) {
@@ -779,7 +775,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 
 		float baseJumpDistance = firstSize - fillSize;
 
-		float restDistance = (float)((sideQuads -1) * baseJumpDistance + firstSize - 5f);
+		float restDistance = (sideQuads -1) * baseJumpDistance + firstSize - 5f;
 		PrepareContinuity(fillSize);
 		Vector2 pivot = new Vector2();
 		if(currentOctagonPart) {
@@ -868,7 +864,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 		
 		float baseJumpDistance = firstSize - fillSize;
 		
-		float restDistance = (float)((sideQuads -1) * baseJumpDistance + firstSize - 5f);
+		float restDistance = (sideQuads -1) * baseJumpDistance + firstSize - 5f;
 		PrepareContinuity(fillSize);
 		Vector2 pivot = new Vector2();
 		if(currentOctagonPart) {

@@ -25,7 +25,7 @@ public partial class OctagonGenerator : MonoBehaviour
 		// RandomInt(gapLengthEnd) instead of following difficulty. It is redrawn after every part.
 		if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 		{
-			gapLength = (float)RandomInt((int)gapLengthEnd);
+			gapLength = RandomInt((int)gapLengthEnd);
 		}
 		float diffLength = partLengthPlusDiff - gapLength;
 		// The budget is set so the loop lays between minSidePlus and maxSidePlus parts. The first
@@ -33,11 +33,10 @@ public partial class OctagonGenerator : MonoBehaviour
 		// budget of exactly n parts from allowing one more. At difficultyMultiplier 0 (part 80,
 		// gap 30, diff 50) with 4 sides the range is 3*50+80-5 = 225 to the same 225, which gives
 		// 4 parts.
-		float levelLengthTemp = (float)RandomInt((int)((float)(minSidePlus - 1) * diffLength + partLengthPlusDiff - 5f), (int)((float)(maxSidePlus - 1) * diffLength + partLengthPlusDiff - 5f));
+		float levelLengthTemp = RandomInt((int)((minSidePlus - 1) * diffLength + partLengthPlusDiff - 5f), (int)((maxSidePlus - 1) * diffLength + partLengthPlusDiff - 5f));
 		PrepareContinuity(gapLength);
-		Vector2 pivot;
-		pivot = default(Vector2);
-		if ((bool)currentOctagonPart)
+		Vector2 pivot = new Vector2();
+		if (currentOctagonPart)
 		{
 			currentSide = currentOctagonPart.GetSide();
 			pivot = currentOctagonPart.GetPivot();
@@ -97,7 +96,7 @@ public partial class OctagonGenerator : MonoBehaviour
 			fromPos += partLengthPlusDiff - gapLength;
 			if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 			{
-				gapLength = (float)RandomInt((int)gapLengthEnd);
+				gapLength = RandomInt((int)gapLengthEnd);
 			}
 		}
 	}
@@ -116,12 +115,11 @@ public partial class OctagonGenerator : MonoBehaviour
 		// branch.
 		int direction = RandomInt(1) * 2 - 1;
 		float diffLength = partLengthPlusDiff - gapLength;
-		float levelLengthTemp = (float)RandomInt((int)((float)(minSidePlus - 1) * diffLength + partLengthPlusDiff - 5f), (int)((float)(maxSidePlus - 1) * diffLength + partLengthPlusDiff - 5f));
+		float levelLengthTemp = RandomInt((int)((minSidePlus - 1) * diffLength + partLengthPlusDiff - 5f), (int)((maxSidePlus - 1) * diffLength + partLengthPlusDiff - 5f));
 		// The continuity overlap is taken 4 shorter than the gap used for placing parts.
 		PrepareContinuity(gapLength - 4f);
-		Vector2 pivot;
-		pivot = default(Vector2);
-		if ((bool)currentOctagonPart)
+		Vector2 pivot = new Vector2();
+		if (currentOctagonPart)
 		{
 			currentZ -= gapLength;
 			currentSide = currentOctagonPart.GetSide();
@@ -139,7 +137,7 @@ public partial class OctagonGenerator : MonoBehaviour
 			OctagonPart octagonPartTemp = null;
 			// Obstacles go on the part laid in the previous pass, 0.25 in from each end. The first
 			// two parts of the pattern never get any.
-			if ((bool)octagonPartPrev && counter1 > 1)
+			if (octagonPartPrev && counter1 > 1)
 			{
 				if (!sparseObstacles || RandomInt(1) != 0)
 				{
@@ -186,11 +184,10 @@ public partial class OctagonGenerator : MonoBehaviour
 		float gapLength = Mathf.Round(gapLengthStart - (gapLengthStart - gapLengthEnd) * difficultyMultiplier);
 		int direction = RandomInt(1) * 2 - 1;
 		float diffLength = partLengthPlusDiff - gapLength;
-		float levelLengthTemp = (float)RandomInt((int)((float)(minSidePlus - 1) * diffLength + partLengthPlusDiff - 5f), (int)((float)(maxSidePlus - 1) * diffLength + partLengthPlusDiff - 5f));
+		float levelLengthTemp = RandomInt((int)((minSidePlus - 1) * diffLength + partLengthPlusDiff - 5f), (int)((maxSidePlus - 1) * diffLength + partLengthPlusDiff - 5f));
 		PrepareContinuity(0f);
-		Vector2 pivot;
-		pivot = default(Vector2);
-		if ((bool)currentOctagonPart)
+		Vector2 pivot = new Vector2();
+		if (currentOctagonPart)
 		{
 			currentSide = currentOctagonPart.GetSide();
 			pivot = currentOctagonPart.GetPivot();
@@ -256,11 +253,10 @@ public partial class OctagonGenerator : MonoBehaviour
 		bool onInnerPart = RandomInt(1) != 0;
 		// The section is exactly one spacing per obstacle. For example, 3 obstacles at difficulty
 		// 0 make a 120 section with obstacles at 20, 60 and 100, all inside it.
-		float sectionLength = (float)obstacleCount * obstacleSpacing;
-		Vector2 pivot;
-		pivot = default(Vector2);
+		float sectionLength = obstacleCount * obstacleSpacing;
+		Vector2 pivot = new Vector2();
 		PrepareContinuity(sectionLength);
-		if ((bool)currentOctagonPart)
+		if (currentOctagonPart)
 		{
 			// The section is pulled back over its full length, so both lanes run alongside the end
 			// of the previous pattern.
@@ -301,8 +297,7 @@ public partial class OctagonGenerator : MonoBehaviour
 		// onInnerPart.
 		for (int i = 0; i < obstacleCount; i++)
 		{
-			OctagonPart obstacle = AddObstacle(obstaclePos, obstacleTarget.GetPivot(), obstacleTarget.GetSide());
-			obstacle.GetSide();
+			AddObstacle(obstaclePos, obstacleTarget.GetPivot(), obstacleTarget.GetSide());
 			onInnerPart = !onInnerPart;
 			if (onInnerPart)
 			{
@@ -336,11 +331,10 @@ public partial class OctagonGenerator : MonoBehaviour
 		float obstacleOffset = Mathf.Round(obstacleOffsetStart - (obstacleOffsetStart - obstacleOffsetEnd) * difficultyMultiplier);
 		int direction = RandomInt(1) * 2 - 1;
 		int obstacleCount = RandomInt(2, 5);
-		float sectionLength = (float)obstacleCount * obstacleSpacing;
-		Vector2 pivot;
-		pivot = default(Vector2);
+		float sectionLength = obstacleCount * obstacleSpacing;
+		Vector2 pivot = new Vector2();
 		PrepareContinuity(sectionLength);
-		if ((bool)currentOctagonPart)
+		if (currentOctagonPart)
 		{
 			currentZ -= sectionLength;
 			currentSide = currentOctagonPart.GetSide();
@@ -376,8 +370,7 @@ public partial class OctagonGenerator : MonoBehaviour
 				side = outerPart.GetSide();
 				pivot = outerPart.GetPivot();
 			}
-			OctagonPart obstacle = AddObstacle(obstaclePos, pivot, side);
-			obstacle.GetSide();
+			AddObstacle(obstaclePos, pivot, side);
 			obstaclePos += obstacleSpacing;
 		}
 		currentZ += sectionLength;
@@ -404,15 +397,14 @@ public partial class OctagonGenerator : MonoBehaviour
 		float gapLength = Mathf.Round(gapLengthStart - (gapLengthStart - gapLengthEnd) * difficultyMultiplier);
 		if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 		{
-			gapLength = (float)RandomInt((int)gapLengthEnd);
+			gapLength = RandomInt((int)gapLengthEnd);
 		}
 		int direction = RandomInt(1) * 2 - 1;
 		float diffLength = partLengthPlusDiff - gapLength;
-		float levelLengthTemp = (float)RandomInt((int)((float)(minSidePlus - 1) * diffLength + partLengthPlusDiff - 5f), (int)((float)(maxSidePlus - 1) * diffLength + partLengthPlusDiff - 5f));
+		float levelLengthTemp = RandomInt((int)((minSidePlus - 1) * diffLength + partLengthPlusDiff - 5f), (int)((maxSidePlus - 1) * diffLength + partLengthPlusDiff - 5f));
 		PrepareContinuity(gapLength);
-		Vector2 pivot;
-		pivot = default(Vector2);
-		if ((bool)currentOctagonPart)
+		Vector2 pivot = new Vector2();
+		if (currentOctagonPart)
 		{
 			currentSide = currentOctagonPart.GetSide();
 			pivot = currentOctagonPart.GetPivot();
@@ -444,7 +436,7 @@ public partial class OctagonGenerator : MonoBehaviour
 			direction *= -1;
 			if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 			{
-				gapLength = (float)RandomInt((int)gapLengthEnd);
+				gapLength = RandomInt((int)gapLengthEnd);
 			}
 		}
 	}
@@ -466,18 +458,17 @@ public partial class OctagonGenerator : MonoBehaviour
 		float gapLength = Mathf.Round(gapLengthStart - (gapLengthStart - gapLengthEnd) * difficultyMultiplier);
 		if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 		{
-			gapLength = (float)RandomInt((int)gapLengthEnd);
+			gapLength = RandomInt((int)gapLengthEnd);
 		}
 		int direction = RandomInt(1) * 2 - 1;
 		int partsUntilTurn = 3;
 		float diffLength = partLengthPlusDiff - gapLength;
 		// The budget is exact: after n parts it is (n-1)*diff + part - 5 - part - (n-1)*diff = -5,
 		// and the loop stops. With part 80, gap 30 and 6 parts that is 5*50+80-5 = 325.
-		float levelLengthTemp = (float)(partCount - 1) * diffLength + partLengthPlusDiff - 5f;
+		float levelLengthTemp = (partCount - 1) * diffLength + partLengthPlusDiff - 5f;
 		PrepareContinuity(gapLength);
-		Vector2 pivot;
-		pivot = default(Vector2);
-		if ((bool)currentOctagonPart)
+		Vector2 pivot = new Vector2();
+		if (currentOctagonPart)
 		{
 			currentSide = currentOctagonPart.GetSide();
 			pivot = currentOctagonPart.GetPivot();
@@ -525,7 +516,7 @@ public partial class OctagonGenerator : MonoBehaviour
 			direction *= -1;
 			if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 			{
-				gapLength = (float)RandomInt((int)gapLengthEnd);
+				gapLength = RandomInt((int)gapLengthEnd);
 			}
 		}
 		// The pattern ends turned four sides further before handing over.
@@ -547,16 +538,15 @@ public partial class OctagonGenerator : MonoBehaviour
 		float gapLength = Mathf.Round(gapLengthStart - (gapLengthStart - gapLengthEnd) * difficultyMultiplier);
 		if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 		{
-			gapLength = (float)RandomInt((int)gapLengthEnd);
+			gapLength = RandomInt((int)gapLengthEnd);
 		}
 		int direction = RandomInt(1) * 2 - 1;
 		int partsUntilTurn = 3;
 		float diffLength = partLengthPlusDiff - gapLength;
-		float levelLengthTemp = (float)(partCount - 1) * diffLength + partLengthPlusDiff - 5f;
+		float levelLengthTemp = (partCount - 1) * diffLength + partLengthPlusDiff - 5f;
 		PrepareContinuity(gapLength);
-		Vector2 pivot;
-		pivot = default(Vector2);
-		if ((bool)currentOctagonPart)
+		Vector2 pivot = new Vector2();
+		if (currentOctagonPart)
 		{
 			currentSide = currentOctagonPart.GetSide();
 			pivot = currentOctagonPart.GetPivot();
@@ -601,7 +591,7 @@ public partial class OctagonGenerator : MonoBehaviour
 			direction *= -1;
 			if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 			{
-				gapLength = (float)RandomInt((int)gapLengthEnd);
+				gapLength = RandomInt((int)gapLengthEnd);
 			}
 		}
 		currentSide += 4;
@@ -623,16 +613,15 @@ public partial class OctagonGenerator : MonoBehaviour
 		float gapLength = Mathf.Round(gapLengthStart - (gapLengthStart - gapLengthEnd) * difficultyMultiplier);
 		if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 		{
-			gapLength = (float)RandomInt((int)gapLengthEnd);
+			gapLength = RandomInt((int)gapLengthEnd);
 		}
 		int direction = RandomInt(1) * 2 - 1;
 		int partsUntilTurn = 2;
 		float diffLength = partLengthPlusDiff - gapLength;
-		float levelLengthTemp = (float)(partCount - 1) * diffLength + partLengthPlusDiff - 5f;
+		float levelLengthTemp = (partCount - 1) * diffLength + partLengthPlusDiff - 5f;
 		PrepareContinuity(gapLength);
-		Vector2 pivot;
-		pivot = default(Vector2);
-		if ((bool)currentOctagonPart)
+		Vector2 pivot = new Vector2();
+		if (currentOctagonPart)
 		{
 			currentSide = currentOctagonPart.GetSide();
 			pivot = currentOctagonPart.GetPivot();
@@ -676,7 +665,7 @@ public partial class OctagonGenerator : MonoBehaviour
 			direction *= -1;
 			if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 			{
-				gapLength = (float)RandomInt((int)gapLengthEnd);
+				gapLength = RandomInt((int)gapLengthEnd);
 			}
 		}
 		currentSide += 4;
@@ -697,16 +686,15 @@ public partial class OctagonGenerator : MonoBehaviour
 		float gapLength = Mathf.Round(gapLengthStart - (gapLengthStart - gapLengthEnd) * difficultyMultiplier);
 		if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 		{
-			gapLength = (float)RandomInt((int)gapLengthEnd);
+			gapLength = RandomInt((int)gapLengthEnd);
 		}
 		int direction = RandomInt(1) * 2 - 1;
 		int partsUntilTurn = 2;
 		float diffLength = partLengthPlusDiff - gapLength;
-		float levelLengthTemp = (float)(partCount - 1) * diffLength + partLengthPlusDiff - 5f;
+		float levelLengthTemp = (partCount - 1) * diffLength + partLengthPlusDiff - 5f;
 		PrepareContinuity(gapLength);
-		Vector2 pivot;
-		pivot = default(Vector2);
-		if ((bool)currentOctagonPart)
+		Vector2 pivot = new Vector2();
+		if (currentOctagonPart)
 		{
 			currentSide = currentOctagonPart.GetSide();
 			pivot = currentOctagonPart.GetPivot();
@@ -750,7 +738,7 @@ public partial class OctagonGenerator : MonoBehaviour
 			direction *= -1;
 			if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 			{
-				gapLength = (float)RandomInt((int)gapLengthEnd);
+				gapLength = RandomInt((int)gapLengthEnd);
 			}
 		}
 		currentSide += 4;
@@ -773,16 +761,15 @@ public partial class OctagonGenerator : MonoBehaviour
 		float gapLength = Mathf.Round(gapLengthStart - (gapLengthStart - gapLengthEnd) * difficultyMultiplier);
 		if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 		{
-			gapLength = (float)RandomInt((int)gapLengthEnd);
+			gapLength = RandomInt((int)gapLengthEnd);
 		}
 		int direction = RandomInt(1) * 2 - 1;
 		int partsUntilTurn = 3;
 		float diffLength = partLengthPlusDiff - gapLength;
-		float levelLengthTemp = (float)(partCount - 1) * diffLength + partLengthPlusDiff - 5f;
+		float levelLengthTemp = (partCount - 1) * diffLength + partLengthPlusDiff - 5f;
 		PrepareContinuity(gapLength);
-		Vector2 pivot;
-		pivot = default(Vector2);
-		if ((bool)currentOctagonPart)
+		Vector2 pivot = new Vector2();
+		if (currentOctagonPart)
 		{
 			currentSide = currentOctagonPart.GetSide();
 			pivot = currentOctagonPart.GetPivot();
@@ -829,8 +816,7 @@ public partial class OctagonGenerator : MonoBehaviour
 				}
 				// The obstacle sits at the midpoint of whichever of the two parts was picked.
 				float obstaclePos = obstacleTarget.GetFromPos() + (obstacleTarget.GetToPos() - obstacleTarget.GetFromPos()) * 0.5f;
-				OctagonPart obstacle = AddObstacle(obstaclePos, obstacleTarget.GetPivot(), obstacleTarget.GetSide());
-				obstacle.GetSide();
+				AddObstacle(obstaclePos, obstacleTarget.GetPivot(), obstacleTarget.GetSide());
 			}
 			float stepLength = fromPos + partLengthPlusDiff - toPosPrev;
 			levelLengthTemp -= stepLength;
@@ -849,7 +835,7 @@ public partial class OctagonGenerator : MonoBehaviour
 			direction *= -1;
 			if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 			{
-				gapLength = (float)RandomInt((int)gapLengthEnd);
+				gapLength = RandomInt((int)gapLengthEnd);
 			}
 		}
 		currentSide += 4;
@@ -872,11 +858,10 @@ public partial class OctagonGenerator : MonoBehaviour
 		int direction = RandomInt(1) * 2 - 1;
 		int partsUntilTurn = 3;
 		float diffLength = partLengthPlusDiff - gapLength;
-		float levelLengthTemp = (float)(partCount - 1) * diffLength + partLengthPlusDiff - 5f;
+		float levelLengthTemp = (partCount - 1) * diffLength + partLengthPlusDiff - 5f;
 		PrepareContinuity(gapLength);
-		Vector2 pivot;
-		pivot = default(Vector2);
-		if ((bool)currentOctagonPart)
+		Vector2 pivot = new Vector2();
+		if (currentOctagonPart)
 		{
 			currentSide = currentOctagonPart.GetSide();
 			pivot = currentOctagonPart.GetPivot();
@@ -933,8 +918,7 @@ public partial class OctagonGenerator : MonoBehaviour
 					obstacleTarget = sidePart;
 				}
 				float obstaclePos = obstacleTarget.GetFromPos() + (obstacleTarget.GetToPos() - obstacleTarget.GetFromPos()) * 0.5f;
-				OctagonPart firstObstacle = AddObstacle(obstaclePos, obstacleTarget.GetPivot(), obstacleTarget.GetSide());
-				firstObstacle.GetSide();
+				AddObstacle(obstaclePos, obstacleTarget.GetPivot(), obstacleTarget.GetSide());
 				obstacleTarget = currentOctagonPart;
 				if (secondObstacleLane == 1)
 				{
@@ -945,8 +929,7 @@ public partial class OctagonGenerator : MonoBehaviour
 					obstacleTarget = sidePart;
 				}
 				obstaclePos = obstacleTarget.GetFromPos() + (obstacleTarget.GetToPos() - obstacleTarget.GetFromPos()) * 0.5f;
-				OctagonPart secondObstacle = AddObstacle(obstaclePos, obstacleTarget.GetPivot(), obstacleTarget.GetSide());
-				secondObstacle.GetSide();
+				AddObstacle(obstaclePos, obstacleTarget.GetPivot(), obstacleTarget.GetSide());
 			}
 			float stepLength = fromPos + partLengthPlusDiff - toPosPrev;
 			levelLengthTemp -= stepLength;
@@ -983,16 +966,15 @@ public partial class OctagonGenerator : MonoBehaviour
 		float gapLength = Mathf.Round(gapLengthStart - (gapLengthStart - gapLengthEnd) * difficultyMultiplier);
 		if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 		{
-			gapLength = (float)RandomInt((int)gapLengthEnd);
+			gapLength = RandomInt((int)gapLengthEnd);
 		}
 		float diffLength = partLengthPlusDiff - gapLength;
-		float levelLengthTemp = (float)(partCount - 1) * diffLength + partLengthPlusDiff - 5f;
+		float levelLengthTemp = (partCount - 1) * diffLength + partLengthPlusDiff - 5f;
 		PrepareContinuity(gapLength);
 		float fromPos = currentZ;
 		float toPosPrev = currentZ;
-		Vector2 pivot;
-		pivot = default(Vector2);
-		if ((bool)currentOctagonPart)
+		Vector2 pivot = new Vector2();
+		if (currentOctagonPart)
 		{
 			pivot = currentOctagonPart.GetPivot();
 			currentSide = currentOctagonPart.GetSide();
@@ -1026,12 +1008,11 @@ public partial class OctagonGenerator : MonoBehaviour
 			}
 			// Obstacles are spread evenly with equal margins. For example, 2 obstacles on a 60
 			// part sit at 20 and 40.
-			float obstacleSpacing = partLengthPlusDiff / (float)(obstacleCount + 1);
+			float obstacleSpacing = partLengthPlusDiff / (obstacleCount + 1);
 			for (int i = 1; i <= obstacleCount; i++)
 			{
-				float obstaclePos = fromPos + obstacleSpacing * (float)i;
-				OctagonPart obstacle = AddObstacle(obstaclePos, obstacleTarget.GetPivot(), obstacleTarget.GetSide());
-				obstacle.GetSide();
+				float obstaclePos = fromPos + obstacleSpacing * i;
+				AddObstacle(obstaclePos, obstacleTarget.GetPivot(), obstacleTarget.GetSide());
 			}
 			// The budget and currentZ are charged twice per pass, once for the fork and once for
 			// the plain part after it.
@@ -1062,16 +1043,15 @@ public partial class OctagonGenerator : MonoBehaviour
 		float gapLength = Mathf.Round(gapLengthStart - (gapLengthStart - gapLengthEnd) * difficultyMultiplier);
 		if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 		{
-			gapLength = (float)RandomInt((int)gapLengthEnd);
+			gapLength = RandomInt((int)gapLengthEnd);
 		}
 		float diffLength = partLengthPlusDiff - gapLength;
-		float levelLengthTemp = (float)(partCount - 1) * diffLength + partLengthPlusDiff - 5f;
+		float levelLengthTemp = (partCount - 1) * diffLength + partLengthPlusDiff - 5f;
 		PrepareContinuity(gapLength);
 		float fromPos = currentZ;
 		float toPosPrev = currentZ;
-		Vector2 pivot;
-		pivot = default(Vector2);
-		if ((bool)currentOctagonPart)
+		Vector2 pivot = new Vector2();
+		if (currentOctagonPart)
 		{
 			pivot = currentOctagonPart.GetPivot();
 			currentSide = currentOctagonPart.GetSide();

@@ -366,9 +366,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 				
 				// Midpoint of the chosen panel: from 100 to 150 it gives 125.
 				float obstaclePosition = obstacleParent.GetFromPos() + (obstacleParent.GetToPos() - obstacleParent.GetFromPos()) * 0.5f;
-				OctagonPart octagonObstacle = AddObstacle(obstaclePosition, obstacleParent.GetPivot(), obstacleParent.GetSide());
-				
-				octagonObstacle.GetSide();
+				AddObstacle(obstaclePosition, obstacleParent.GetPivot(), obstacleParent.GetSide());
 			}
 			
 			float by = prevLineZ + lineWidth - recordedLineZ;
@@ -490,9 +488,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 				
 				//position
 				float obstaclePosition = obstacleParent.GetFromPos() + (obstacleParent.GetToPos() - obstacleParent.GetFromPos()) * 0.5f;
-				OctagonPart octagonObstacle = AddObstacle(obstaclePosition, obstacleParent.GetPivot(), obstacleParent.GetSide());
-				
-				octagonObstacle.GetSide();
+				AddObstacle(obstaclePosition, obstacleParent.GetPivot(), obstacleParent.GetSide());
 				
 				obstacleParent = currentOctagonPart;
 				if(obstacleParentIndex2 == 1) {
@@ -503,7 +499,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 				
 				//position
 				obstaclePosition = obstacleParent.GetFromPos() + (obstacleParent.GetToPos() - obstacleParent.GetFromPos()) * 0.5f;
-				octagonObstacle = AddObstacle(obstaclePosition, obstacleParent.GetPivot(), obstacleParent.GetSide());
+				AddObstacle(obstaclePosition, obstacleParent.GetPivot(), obstacleParent.GetSide());
 			}
 			
 			float by = prevLineZ + lineWidth - recordedLineZ;
@@ -600,9 +596,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 			
 			for(int i = 1; i <= maxNumberOfObs; i++) {
 				float position = prevLineZ + division * i;
-				OctagonPart newObstacle = AddObstacle(position, obstacleParent.GetPivot(), currentSide);
-				
-				newObstacle.GetSide();
+				AddObstacle(position, obstacleParent.GetPivot(), currentSide);
 			}
 			
 			// Subtracted twice per step because each step lays two rows.
@@ -756,9 +750,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 			if(RandomInt(1) != 0) obstacleParent = nr;
 			
 			float obstaclePos = prevLineZ + lineWidth * 0.5f;
-			OctagonPart newObstacle = AddObstacle(obstaclePos, obstacleParent.GetPivot(), currentSide);
-			
-			newObstacle.GetSide();
+			AddObstacle(obstaclePos, obstacleParent.GetPivot(), currentSide);
 			
 			dis -= dist;
 			
@@ -915,8 +907,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 				AddNextPart(zPos, zPos + obstHeight, currentOctagonPart.GetPivot(), currentSide, false);
 			}
 			
-			OctagonPart obstacle = AddObstacle(zPos + halfObstHeight, currentOctagonPart.GetPivot(), currentSide);
-			obstacle.GetSide();
+			AddObstacle(zPos + halfObstHeight, currentOctagonPart.GetPivot(), currentSide);
 			
 			zPos += height;
 		}
@@ -968,8 +959,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 				op1 = AddNextPart(zPos, zPos + obstHeight, currentOctagonPart.GetPivot(), currentSide, false);
 			}
 			
-			OctagonPart obstacle = AddObstacle(zPos + halfObstHeight, currentOctagonPart.GetPivot(), currentSide);
-			obstacle.GetSide();
+			AddObstacle(zPos + halfObstHeight, currentOctagonPart.GetPivot(), currentSide);
 			
 			if(direction == 1) {
 				AddNextPart(zPos, zPos + obstHeight, op1.GetPivot(), currentSide, true);
@@ -977,7 +967,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 				AddNextPart(zPos, zPos + obstHeight, op1.GetPivot(), currentSide, false);
 			}
 			
-			obstacle = AddObstacle(zPos + halfObstHeight, op1.GetPivot(), currentSide);
+			AddObstacle(zPos + halfObstHeight, op1.GetPivot(), currentSide);
 			
 			zPos += height;
 		}
@@ -1036,8 +1026,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 				AddNextPart(opPos, opPos + (fourthObstHeight + fourthObstHeight), currentOctagonPart.GetPivot(), currentSide, true);
 			}
 			
-			OctagonPart obstacle = AddObstacle(zPos + halfObstHeight, currentOctagonPart.GetPivot(), currentSide);
-			obstacle.GetSide();
+			AddObstacle(zPos + halfObstHeight, currentOctagonPart.GetPivot(), currentSide);
 			
 			zPos += height;
 		}
