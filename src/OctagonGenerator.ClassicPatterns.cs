@@ -210,8 +210,7 @@ public partial class OctagonGenerator : MonoBehaviour
                 // The obstacle goes in the middle of the gap behind the new ring; with currentZ
                 // 200 and spaceZ 20 that is z 190.
                 float obstacleZ = currentZ - spaceZ * 0.5f;
-                OctagonPart obstaclePart = AddObstacle(obstacleZ, pivot, tmpPart.GetSide());
-                int col = obstaclePart.GetSide();
+                AddObstacle(obstacleZ, pivot, tmpPart.GetSide());
             }
 
             for (int i = 7; i >= 0; i--)
@@ -313,8 +312,7 @@ public partial class OctagonGenerator : MonoBehaviour
                 tmpPart.SetToPos(tmpPart.GetToPos() + partZ + spaceZ);
 
                 float obstacleZ = currentZ - spaceZ * 0.5f;
-                OctagonPart obstaclePart = AddObstacle(obstacleZ, pivot, tmpPart.GetSide());
-                int col = obstaclePart.GetSide();
+                AddObstacle(obstacleZ, pivot, tmpPart.GetSide());
             }
 
             for (int i = 7; i >= 0; i--)
@@ -435,8 +433,7 @@ public partial class OctagonGenerator : MonoBehaviour
         float obstacleZ = currentZ + rowZ;
         for (int i=0; i<rowCount; i++)
         {
-            OctagonPart obstaclePart = AddObstacle(obstacleZ, pivot, partSide);
-            int col = obstaclePart.GetSide();
+            AddObstacle(obstacleZ, pivot, partSide);
 
             sideType = !sideType;
             if (sideType)
@@ -524,8 +521,7 @@ public partial class OctagonGenerator : MonoBehaviour
             {
                 partSide = part2.GetSide();
             }
-            OctagonPart obstaclePart = AddObstacle(obstacleZ, pivot, partSide);
-            int col = obstaclePart.GetSide();
+            AddObstacle(obstacleZ, pivot, partSide);
             obstacleZ += spaceZ;
         }
 
@@ -1023,8 +1019,7 @@ public partial class OctagonGenerator : MonoBehaviour
                 // Obstacle goes at the midpoint of the chosen part; for fromPos 100 and toPos 140
                 // that is z 120.
                 float obstacleZ = obstaclePart.GetFromPos() + ((obstaclePart.GetToPos() - obstaclePart.GetFromPos()) * 0.5f);
-                OctagonPart obstacleCol = AddObstacle(obstacleZ, obstaclePart.GetPivot(), obstaclePart.GetSide());
-                int col = obstacleCol.GetSide();
+                AddObstacle(obstacleZ, obstaclePart.GetPivot(), obstaclePart.GetSide());
             }
 
             float lastPartZ = fromPos + partZ - beginFromPos;
@@ -1138,8 +1133,7 @@ public partial class OctagonGenerator : MonoBehaviour
                     obstaclePart = tmpPart2;
                 }
                 float obstacleZ = obstaclePart.GetFromPos() + ((obstaclePart.GetToPos() - obstaclePart.GetFromPos()) * 0.5f);
-                OctagonPart obstacleCol = AddObstacle(obstacleZ, obstaclePart.GetPivot(), obstaclePart.GetSide());
-                int col = obstacleCol.GetSide();
+                AddObstacle(obstacleZ, obstaclePart.GetPivot(), obstaclePart.GetSide());
 
                 obstaclePart = currentOctagonPart;
                 if (whichFreeCol == 1)
@@ -1153,7 +1147,7 @@ public partial class OctagonGenerator : MonoBehaviour
                     obstaclePart = tmpPart2;
                 }
                 obstacleZ = obstaclePart.GetFromPos() + ((obstaclePart.GetToPos() - obstaclePart.GetFromPos()) * 0.5f);
-                obstacleCol = AddObstacle(obstacleZ, obstaclePart.GetPivot(), obstaclePart.GetSide());
+                AddObstacle(obstacleZ, obstaclePart.GetPivot(), obstaclePart.GetSide());
             }
 
             float lastPartZ = fromPos + partZ - beginFromPos;
@@ -1264,8 +1258,7 @@ public partial class OctagonGenerator : MonoBehaviour
             for (float i=1; i<=obstaclesCount; i++)
             {
                 float obstacle2Z = fromPos + (diff * i);
-                OctagonPart obstaclePart = AddObstacle(obstacle2Z, pivot, overlayCol);
-                int col = obstaclePart.GetSide();
+                AddObstacle(obstacle2Z, pivot, overlayCol);
             }
 
             repeatZ -= lastPartZ;

@@ -560,7 +560,7 @@ public partial class OctagonGenerator : MonoBehaviour
 
                 // Both obstacles sit at the middle of the part, on different branches.
                 float offset = partLength * 0.5f + partFromPos; 
-                rand_part = AddObstacle(offset, rand_part.GetPivot(), rand_part.GetSide());
+                AddObstacle(offset, rand_part.GetPivot(), rand_part.GetSide());
 
                 rand_part = newPartA;
                 if (val2 == 1)
@@ -568,7 +568,7 @@ public partial class OctagonGenerator : MonoBehaviour
                 else if (val2 == 2)
                     rand_part = newPartC;
 
-                rand_part = AddObstacle(offset, rand_part.GetPivot(), rand_part.GetSide());
+                AddObstacle(offset, rand_part.GetPivot(), rand_part.GetSide());
             }
 
 

@@ -79,7 +79,7 @@ public partial class OctagonGenerator : MonoBehaviour
 					obstaclePart = sidePart;
 				}
 				float obstaclePos = partLengthPlusDiff * 0.5f + fromPos;
-				obstaclePart = AddObstacle(obstaclePos, obstaclePart.GetPivot(), obstaclePart.GetSide());
+				AddObstacle(obstaclePos, obstaclePart.GetPivot(), obstaclePart.GetSide());
 			}
 			currentOctagonPart = mainPart;
 			prevSidePart = sidePart;
@@ -141,11 +141,11 @@ public partial class OctagonGenerator : MonoBehaviour
 			{
 				if (!sparseObstacles || RandomInt(1) != 0)
 				{
-					octagonPartTemp = AddObstacle(octagonPartPrev.GetFromPos() + 0.25f, octagonPartPrev.GetPivot(), octagonPartPrev.GetSide());
+					AddObstacle(octagonPartPrev.GetFromPos() + 0.25f, octagonPartPrev.GetPivot(), octagonPartPrev.GetSide());
 				}
 				if (!sparseObstacles || RandomInt(1) != 0)
 				{
-					octagonPartTemp = AddObstacle(octagonPartPrev.GetToPos() - 0.25f, octagonPartPrev.GetPivot(), octagonPartPrev.GetSide());
+					AddObstacle(octagonPartPrev.GetToPos() - 0.25f, octagonPartPrev.GetPivot(), octagonPartPrev.GetSide());
 				}
 			}
 			if (!currentOctagonPart)

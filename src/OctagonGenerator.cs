@@ -934,7 +934,7 @@ public partial class OctagonGenerator : MonoBehaviour {
                 if (RandomInt(1) != 0)
                     first = newPart2;
                 float from = partLength * 0.5f + fromPos;
-                first = AddObstacle(from, currentOctagonPart.GetPivot(), first.GetSide());
+                AddObstacle(from, currentOctagonPart.GetPivot(), first.GetSide());
             }
 
             currentOctagonPart = newPart;
@@ -1015,7 +1015,7 @@ public partial class OctagonGenerator : MonoBehaviour {
             OctagonPart newPart = null;
 
             // From the third part on, obstacles are placed 0.25 inside each end of the previous
-            // part. newPart is overwritten by AddPart below.
+            // part.
             if (lastPart && generateNr > 1)
             {
                 // With doubleObstacle set, each end gets an obstacle independently with even odds.
@@ -1023,14 +1023,14 @@ public partial class OctagonGenerator : MonoBehaviour {
                 if (doubleObstacle)
                 {
                     if (RandomInt(1) != 0)
-                        newPart = AddObstacle(lastPart.GetFromPos() + 0.25f, lastPart.GetPivot(), lastPart.GetSide());
+                        AddObstacle(lastPart.GetFromPos() + 0.25f, lastPart.GetPivot(), lastPart.GetSide());
                     if (RandomInt(1) != 0)
-                        newPart = AddObstacle(lastPart.GetToPos() - 0.25f, lastPart.GetPivot(), lastPart.GetSide());
+                        AddObstacle(lastPart.GetToPos() - 0.25f, lastPart.GetPivot(), lastPart.GetSide());
                 }
                 else
                 {
-                    newPart = AddObstacle(lastPart.GetFromPos() + 0.25f, lastPart.GetPivot(), lastPart.GetSide());
-                    newPart = AddObstacle(lastPart.GetToPos() - 0.25f, lastPart.GetPivot(), lastPart.GetSide());
+                    AddObstacle(lastPart.GetFromPos() + 0.25f, lastPart.GetPivot(), lastPart.GetSide());
+                    AddObstacle(lastPart.GetToPos() - 0.25f, lastPart.GetPivot(), lastPart.GetSide());
                 }
             }
             
@@ -1186,14 +1186,14 @@ public partial class OctagonGenerator : MonoBehaviour {
                 if (doubleObstacle)
                 {
                     if (RandomInt(1) != 0)
-                        newPart = AddObstacle(lastPart.GetFromPos() + 0.25f, lastPart.GetPivot(), lastPart.GetSide());
+                        AddObstacle(lastPart.GetFromPos() + 0.25f, lastPart.GetPivot(), lastPart.GetSide());
                     if (RandomInt(1) != 0)
-                        newPart = AddObstacle(lastPart.GetToPos() - 0.25f, lastPart.GetPivot(), lastPart.GetSide());
+                        AddObstacle(lastPart.GetToPos() - 0.25f, lastPart.GetPivot(), lastPart.GetSide());
                 }
                 else
                 {
-                    newPart = AddObstacle(lastPart.GetFromPos() + 0.25f, lastPart.GetPivot(), lastPart.GetSide());
-                    newPart = AddObstacle(lastPart.GetToPos() - 0.25f, lastPart.GetPivot(), lastPart.GetSide());
+                    AddObstacle(lastPart.GetFromPos() + 0.25f, lastPart.GetPivot(), lastPart.GetSide());
+                    AddObstacle(lastPart.GetToPos() - 0.25f, lastPart.GetPivot(), lastPart.GetSide());
                 }
             }
 
