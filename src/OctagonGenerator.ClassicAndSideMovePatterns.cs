@@ -88,8 +88,7 @@ public partial class OctagonGenerator : MonoBehaviour
 			}
 			
 			float addObstaclePos = newCurrentZ + width/2f;
-			OctagonPart obstacle = AddObstacle (addObstaclePos, pivot, obstacleOrCircularSide);
-			obstacle.GetSide ();
+			AddObstacle (addObstaclePos, pivot, obstacleOrCircularSide);
 			
 			// length drops twice per iteration, so the section can run up to one step past the
 			// computed length.
@@ -276,11 +275,10 @@ public partial class OctagonGenerator : MonoBehaviour
 			int dir = RandomInt (1) * 2 - 1;
 			int side = currentSide + dir;
 			side = ClampSide (side);
-			OctagonPart octagonPart = AddPart (zPos, zPos + lineWidth, pivot, side);
-			octagonPart.GetSide ();
+			AddPart (zPos, zPos + lineWidth, pivot, side);
 			
 			// Obstacle sits at the middle of the line's z range, on the current side.
-			octagonPart = AddObstacle (zPos + lineSpaceWidth, pivot, currentSide);
+			AddObstacle (zPos + lineSpaceWidth, pivot, currentSide);
 			
 			zPos += width;
 		}
@@ -333,18 +331,17 @@ public partial class OctagonGenerator : MonoBehaviour
 			int dir = RandomInt (1) * 2 - 1;
 			int side = currentSide + dir;
 			side = ClampSide (side);
-			OctagonPart octagonPart = AddPart (zPos, zPos + lineWidth, pivot, side);
-			octagonPart.GetSide ();
+			AddPart (zPos, zPos + lineWidth, pivot, side);
 			
-			octagonPart = AddObstacle (zPos + lineSpaceWidth, pivot, side);
+			AddObstacle (zPos + lineSpaceWidth, pivot, side);
 			
 			// Step one more side in the same direction; ClampSide keeps it in range.
 			side += dir;
 			side = ClampSide (side);
 			
-			octagonPart = AddPart (zPos, zPos + lineWidth, pivot, side);
+			AddPart (zPos, zPos + lineWidth, pivot, side);
 			
-			octagonPart = AddObstacle (zPos + lineSpaceWidth, pivot, currentSide);
+			AddObstacle (zPos + lineSpaceWidth, pivot, currentSide);
 			
 			zPos += width;
 		}
@@ -401,8 +398,7 @@ public partial class OctagonGenerator : MonoBehaviour
 			for (int j=1; j<=lateralObstaclesDivider; j++) {
 				float obstacleZPos = zPos + zPosObstacle * j;
 				
-				OctagonPart obstacle = AddObstacle (obstacleZPos, pivot, currentSide);
-				obstacle.GetSide ();
+				AddObstacle (obstacleZPos, pivot, currentSide);
 			}
 
 			zPos += width;
@@ -465,9 +461,8 @@ public partial class OctagonGenerator : MonoBehaviour
 			float circularZPos = zPos + lineSpaceWidth - circularOctagonRadius;
 			AddPart (circularZPos, circularZPos + (circularOctagonRadius + circularOctagonRadius), pivot, otherSide);
 			
-			OctagonPart line = AddPart (zPos, zPos + lineWidth, pivot, side);
-			line = AddObstacle (zPos + lineSpaceWidth, pivot, currentSide);
-			line.GetSide ();
+			AddPart (zPos, zPos + lineWidth, pivot, side);
+			AddObstacle (zPos + lineSpaceWidth, pivot, currentSide);
 			
 			zPos += width;
 		}
@@ -535,18 +530,16 @@ public partial class OctagonGenerator : MonoBehaviour
 		// idx starts at 0 or 2, never 1.
 		int idx = RandomInt (1) * 2;
 
-		OctagonPart octagonPart = null;
 		for (int i=0; i<octagonSides; i++) {
 			// Each row puts obstacles on two of the three parts, then swaps the outer index so the
 			// open lane alternates.
-			octagonPart = AddObstacle (zPos, octagonParts [idx].GetSide ());
-			octagonPart.GetSide ();
+			AddObstacle (zPos, octagonParts [idx].GetSide ());
 			
 			if (idx == 0) {
-				octagonPart = AddObstacle (zPos, octagonParts [idx + 1].GetSide ());	// 0 -> 2 
+				AddObstacle (zPos, octagonParts [idx + 1].GetSide ());	// 0 -> 2 
 				idx = 2;
 			} else {
-				octagonPart = AddObstacle (zPos, octagonParts [idx - 1].GetSide ());	// 2 -> 0
+				AddObstacle (zPos, octagonParts [idx - 1].GetSide ());	// 2 -> 0
 				idx = 0;
 			}
 
@@ -846,7 +839,7 @@ public partial class OctagonGenerator : MonoBehaviour
 				}
 
 				float middlePos = octagonWidth * 0.5f + newCurrentZ;
-				oct = AddObstacle (middlePos, oct.GetPivot (), oct.GetSide ());
+				AddObstacle (middlePos, oct.GetPivot (), oct.GetSide ());
 			}
 
 			currentOctagonPart = octagonPart;
@@ -917,10 +910,10 @@ public partial class OctagonGenerator : MonoBehaviour
 			if (obstacleOctagonPart && counter > 1) {
 
 				if (!halfObstacle || RandomInt (1) != 0) {
-					octagonPart = AddObstacle (obstacleOctagonPart.GetFromPos () + 0.25f, obstacleOctagonPart.GetPivot (), obstacleOctagonPart.GetSide ());
+					AddObstacle (obstacleOctagonPart.GetFromPos () + 0.25f, obstacleOctagonPart.GetPivot (), obstacleOctagonPart.GetSide ());
 				}
 				if (!halfObstacle || RandomInt (1) != 0) {
-					octagonPart = AddObstacle (obstacleOctagonPart.GetToPos () - 0.25f, obstacleOctagonPart.GetPivot (), obstacleOctagonPart.GetSide ());
+					AddObstacle (obstacleOctagonPart.GetToPos () - 0.25f, obstacleOctagonPart.GetPivot (), obstacleOctagonPart.GetSide ());
 				}
 			}
 			
@@ -1087,8 +1080,7 @@ public partial class OctagonGenerator : MonoBehaviour
 		
 		float zPos = currentZ + octagonSpaceWidth;
 		for (int i=0; i<octagonSides; i++) {
-			OctagonPart obstacle = AddObstacle (zPos, pivot, currentSide);
-			obstacle.GetSide ();
+			AddObstacle (zPos, pivot, currentSide);
 			
 			clockwise = !clockwise;
 			if (clockwise) {
@@ -1161,8 +1153,7 @@ public partial class OctagonGenerator : MonoBehaviour
 				pivot = octagonPart2.GetPivot ();
 			}
 
-			OctagonPart obstacle = AddObstacle (zPos, pivot, currentSide);
-			obstacle.GetSide ();
+			AddObstacle (zPos, pivot, currentSide);
 			
 			zPos += octagonWidth;
 		}
