@@ -188,7 +188,7 @@ public partial class OctagonGenerator : MonoBehaviour
             parts[i] = null;
         }
 
-        OctagonPart tmpPart = null;
+        OctagonPart carriedPart = null;
 
         while (repeatZ > 0 && currentZ < levelLength)
         {
@@ -201,16 +201,16 @@ public partial class OctagonGenerator : MonoBehaviour
                 currentOctagonPart.SetToPos(currentOctagonPart.GetToPos() + partZ);
             }
 
-            if (tmpPart)
+            if (carriedPart)
             {
-                // tmpPart is stretched by a full step (partZ + spaceZ) so it bridges the gap the
+                // carriedPart is stretched by a full step (partZ + spaceZ) so it bridges the gap the
                 // other sides leave.
-                tmpPart.SetToPos(tmpPart.GetToPos() + partZ + spaceZ);
+                carriedPart.SetToPos(carriedPart.GetToPos() + partZ + spaceZ);
 
                 // The obstacle goes in the middle of the gap behind the new ring; with currentZ
                 // 200 and spaceZ 20 that is z 190.
                 float obstacleZ = currentZ - spaceZ * 0.5f;
-                AddObstacle(obstacleZ, pivot, tmpPart.GetSide());
+                AddObstacle(obstacleZ, pivot, carriedPart.GetSide());
             }
 
             for (int i = 7; i >= 0; i--)
@@ -220,18 +220,18 @@ public partial class OctagonGenerator : MonoBehaviour
                 // into the slot and lengthened instead.
                 if (!currentOctagonPart || currentOctagonPart.GetSide() != i)
                 {
-                    if (!tmpPart || tmpPart.GetSide() != i)
+                    if (!carriedPart || carriedPart.GetSide() != i)
                     {
                         part = AddPart(currentZ, currentZ + partZ, pivot, i);
                         parts[i] = part;
                     }
                     else
                     {
-                        // Only reached when tmpPart owns side i; the later check lets
+                        // Only reached when carriedPart owns side i; the later check lets
                         // currentOctagonPart win if both share the side.
-                        if (tmpPart && tmpPart.GetSide() == i)
+                        if (carriedPart && carriedPart.GetSide() == i)
                         {
-                            parts[i] = tmpPart;
+                            parts[i] = carriedPart;
                         }
                         if (currentOctagonPart && currentOctagonPart.GetSide() == i)
                         {
@@ -241,9 +241,9 @@ public partial class OctagonGenerator : MonoBehaviour
                 }
                 else
                 {
-                    if (tmpPart && tmpPart.GetSide() == i)
+                    if (carriedPart && carriedPart.GetSide() == i)
                     {
-                        parts[i] = tmpPart;
+                        parts[i] = carriedPart;
                     }
                     if (currentOctagonPart && currentOctagonPart.GetSide() == i)
                     {
@@ -255,14 +255,14 @@ public partial class OctagonGenerator : MonoBehaviour
             currentSide = RandomInt(7);
             currentOctagonPart = parts[currentSide];
 
-            // Redrawn until it differs from currentSide, so tmpPart and currentOctagonPart are
+            // Redrawn until it differs from currentSide, so carriedPart and currentOctagonPart are
             // always on different sides.
-            int num = RandomInt(7);
-            while (num == currentSide)
+            int carriedSide = RandomInt(7);
+            while (carriedSide == currentSide)
             {
-                num = RandomInt(7);
+                carriedSide = RandomInt(7);
             }
-            tmpPart = parts[num];
+            carriedPart = parts[carriedSide];
 
             repeatZ = repeatZ - (partZ + spaceZ);
             currentZ += partZ;
@@ -294,7 +294,7 @@ public partial class OctagonGenerator : MonoBehaviour
             parts[i] = null;
         }
 
-        OctagonPart tmpPart = null;
+        OctagonPart carriedPart = null;
 
         while (repeatZ > 0 && currentZ < levelLength)
         {
@@ -307,12 +307,12 @@ public partial class OctagonGenerator : MonoBehaviour
                 currentOctagonPart.SetToPos(currentOctagonPart.GetToPos() + partZ);
             }
 
-            if (tmpPart)
+            if (carriedPart)
             {
-                tmpPart.SetToPos(tmpPart.GetToPos() + partZ + spaceZ);
+                carriedPart.SetToPos(carriedPart.GetToPos() + partZ + spaceZ);
 
                 float obstacleZ = currentZ - spaceZ * 0.5f;
-                AddObstacle(obstacleZ, pivot, tmpPart.GetSide());
+                AddObstacle(obstacleZ, pivot, carriedPart.GetSide());
             }
 
             for (int i = 7; i >= 0; i--)
@@ -320,16 +320,16 @@ public partial class OctagonGenerator : MonoBehaviour
                 OctagonPart part = null;
                 if (!currentOctagonPart || currentOctagonPart.GetSide() != i)
                 {
-                    if (!tmpPart || tmpPart.GetSide() != i)
+                    if (!carriedPart || carriedPart.GetSide() != i)
                     {
                         part = AddPart(currentZ, currentZ + partZ, pivot, i);
                         parts[i] = part;
                     }
                     else
                     {
-                        if (tmpPart && tmpPart.GetSide() == i)
+                        if (carriedPart && carriedPart.GetSide() == i)
                         {
-                            parts[i] = tmpPart;
+                            parts[i] = carriedPart;
                         }
                         if (currentOctagonPart && currentOctagonPart.GetSide() == i)
                         {
@@ -339,9 +339,9 @@ public partial class OctagonGenerator : MonoBehaviour
                 }
                 else
                 {
-                    if (tmpPart && tmpPart.GetSide() == i)
+                    if (carriedPart && carriedPart.GetSide() == i)
                     {
-                        parts[i] = tmpPart;
+                        parts[i] = carriedPart;
                     }
                     if (currentOctagonPart && currentOctagonPart.GetSide() == i)
                     {
@@ -355,9 +355,9 @@ public partial class OctagonGenerator : MonoBehaviour
 
             // The second kept part sits directly opposite the chosen side (four sides away on the
             // octagon), so the two never share a side.
-            int num = currentSide + 4;
-            num = ClampSide(num);
-            tmpPart = parts[num];
+            int carriedSide = currentSide + 4;
+            carriedSide = ClampSide(carriedSide);
+            carriedPart = parts[carriedSide];
 
             repeatZ = repeatZ - (partZ + spaceZ);
             currentZ += partZ;
@@ -1009,9 +1009,9 @@ public partial class OctagonGenerator : MonoBehaviour
                 int side3Add = currentSide + sideDir + sideDir;
                 side3Add = ClampSide(side3Add);
 
-                OctagonPart tmpPart = AddPart(fromPos, fromPos + partZ, pivot, side3Add);
+                OctagonPart twinPart = AddPart(fromPos, fromPos + partZ, pivot, side3Add);
 
-                OctagonPart obstaclePart = tmpPart;
+                OctagonPart obstaclePart = twinPart;
                 if (RandomInt(1) != 0)
                 {
                     obstaclePart = currentOctagonPart;
@@ -1108,8 +1108,8 @@ public partial class OctagonGenerator : MonoBehaviour
                 int side3Add = currentSide + sideDir + sideDir;
                 side3Add = ClampSide(side3Add);
 
-                OctagonPart tmpPart1 = AddPart(fromPos, fromPos + partZ, pivot, side2Add);
-                OctagonPart tmpPart2 = AddPart(fromPos, fromPos + partZ, pivot, side3Add);
+                OctagonPart oneSideOverPart = AddPart(fromPos, fromPos + partZ, pivot, side2Add);
+                OctagonPart twoSidesOverPart = AddPart(fromPos, fromPos + partZ, pivot, side3Add);
 
                 // Selects one of three lanes: 0 is currentOctagonPart, 1 is the part one side
                 // over, 2 is the part two sides over.
@@ -1126,11 +1126,11 @@ public partial class OctagonGenerator : MonoBehaviour
                 OctagonPart obstaclePart = currentOctagonPart;
                 if(whichObstacle == 1)
                 {
-                    obstaclePart = tmpPart1;
+                    obstaclePart = oneSideOverPart;
                 }
                 else if (whichObstacle == 2)
                 {
-                    obstaclePart = tmpPart2;
+                    obstaclePart = twoSidesOverPart;
                 }
                 float obstacleZ = obstaclePart.GetFromPos() + ((obstaclePart.GetToPos() - obstaclePart.GetFromPos()) * 0.5f);
                 AddObstacle(obstacleZ, obstaclePart.GetPivot(), obstaclePart.GetSide());
@@ -1140,11 +1140,11 @@ public partial class OctagonGenerator : MonoBehaviour
                 {
                     // Both this obstacle and the one above fall on two different lanes of the
                     // three, so exactly one of the three lanes stays without an obstacle.
-                    obstaclePart = tmpPart1;
+                    obstaclePart = oneSideOverPart;
                 }
                 else if (whichFreeCol == 2)
                 {
-                    obstaclePart = tmpPart2;
+                    obstaclePart = twoSidesOverPart;
                 }
                 obstacleZ = obstaclePart.GetFromPos() + ((obstaclePart.GetToPos() - obstaclePart.GetFromPos()) * 0.5f);
                 AddObstacle(obstacleZ, obstaclePart.GetPivot(), obstaclePart.GetSide());

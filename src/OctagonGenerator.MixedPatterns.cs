@@ -454,13 +454,13 @@ public partial class OctagonGenerator : MonoBehaviour
     {
         // Obstacle density: there are 4 elements when continuing from an existing part and 5 when
         // starting fresh.
-        int dead_min = 4;
-        int dead_max = 4;
+        int minElementsCount = 4;
+        int maxElementsCount = 4;
 
         if (!currentOctagonPart)
         {
-            dead_min = 5;
-            dead_max = 5;
+            minElementsCount = 5;
+            maxElementsCount = 5;
         }
 
         // the source part length
@@ -485,7 +485,7 @@ public partial class OctagonGenerator : MonoBehaviour
         float delta = partLength - partThickness;
 
         // how much length we should reduce from the level length?
-        float elementsToGoDecrease = RandomInt((int)((dead_min - 1) * delta + partLength - 5f), (int)((dead_max - 1) * delta + partLength - 5f));
+        float elementsToGoDecrease = RandomInt((int)((minElementsCount - 1) * delta + partLength - 5f), (int)((maxElementsCount - 1) * delta + partLength - 5f));
 
         // prepare the first part continuity if necessary
         PrepareContinuity(partThickness);
@@ -506,7 +506,7 @@ public partial class OctagonGenerator : MonoBehaviour
 
         int counter = 0;
         OctagonPart prev = currentOctagonPart;
-        bool neg = true;
+        bool turnRight = true;
 
 
         while (elementsToGoDecrease > 0f && currentZ < levelLength)
@@ -524,51 +524,51 @@ public partial class OctagonGenerator : MonoBehaviour
             {            
                 // Each step branches from the current part one way and from the part before it the
                 // other way. On the step where counter reaches 3, the second branch is skipped.
-                newPartA = AddNextPart(partFromPos, partFromPos + partLength, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), neg);
+                newPartA = AddNextPart(partFromPos, partFromPos + partLength, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), turnRight);
                 
                 if (counter != 3)
-                    newPartB = AddNextPart(partFromPos, partFromPos + partLength, prev.GetPivot(), prev.GetSide(), !neg);
+                    newPartB = AddNextPart(partFromPos, partFromPos + partLength, prev.GetPivot(), prev.GetSide(), !turnRight);
 
                 counter++;
                 if (counter == 2)
                 {
                     // On the second step a third branch is added and the turn direction flips for
                     // the steps that follow.
-                    newPartC = AddNextPart(partFromPos, partFromPos + partLength, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), !neg);
-                    neg = !neg;
+                    newPartC = AddNextPart(partFromPos, partFromPos + partLength, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), !turnRight);
+                    turnRight = !turnRight;
                 }
             }
 
             // Obstacles are placed only when counter is 2. Both clauses check the same counter
             // value, so one of them always holds.
-            if (dead_min == 4 && counter == 2 || dead_max == 5 && counter == 2)
+            if (minElementsCount == 4 && counter == 2 || maxElementsCount == 5 && counter == 2)
             {
-                int val = RandomInt(2);
-                int val2 = RandomInt(2);
+                int firstBranch = RandomInt(2);
+                int secondBranch = RandomInt(2);
 
                 // Picks two different branches from A, B and C, so two obstacles never share a
                 // branch at the same Z.
-                while (val2 == val)
-                    val2 = RandomInt(2);
+                while (secondBranch == firstBranch)
+                    secondBranch = RandomInt(2);
 
 
-                OctagonPart rand_part = newPartA;
-                if (val == 1)
-                    rand_part = newPartB;
-                else if (val == 2)
-                    rand_part = newPartC;
+                OctagonPart obstaclePart = newPartA;
+                if (firstBranch == 1)
+                    obstaclePart = newPartB;
+                else if (firstBranch == 2)
+                    obstaclePart = newPartC;
 
                 // Both obstacles sit at the middle of the part, on different branches.
                 float offset = partLength * 0.5f + partFromPos; 
-                AddObstacle(offset, rand_part.GetPivot(), rand_part.GetSide());
+                AddObstacle(offset, obstaclePart.GetPivot(), obstaclePart.GetSide());
 
-                rand_part = newPartA;
-                if (val2 == 1)
-                    rand_part = newPartB;
-                else if (val2 == 2)
-                    rand_part = newPartC;
+                obstaclePart = newPartA;
+                if (secondBranch == 1)
+                    obstaclePart = newPartB;
+                else if (secondBranch == 2)
+                    obstaclePart = newPartC;
 
-                AddObstacle(offset, rand_part.GetPivot(), rand_part.GetSide());
+                AddObstacle(offset, obstaclePart.GetPivot(), obstaclePart.GetSide());
             }
 
 

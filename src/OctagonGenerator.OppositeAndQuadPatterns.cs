@@ -132,22 +132,22 @@ public partial class OctagonGenerator : MonoBehaviour {
 				currentZ += leftW;
 				currentZConn += sideLength - fillLength;
 			}
-			float n0 = sideLength;
-			float n1 = sideLength;
+			float rightLength = sideLength;
+			float leftLength = sideLength;
 			// One of the two branches is cut to 40% of the side length at random, and the track
 			// continues on the full-length one.
 			if(RandomInt(1) != 0) {
-				n0 *= 0.4f;
+				rightLength *= 0.4f;
 			} else {
-				n1 *= 0.4f;
+				leftLength *= 0.4f;
 			}
 
-			OctagonPart r1 = AddOutPart(currentZConn, currentZConn + n0, currentOctagonPart.GetPivot(), currentSide, true);
-			OctagonPart r2 = AddOutPart(currentZConn, currentZConn + n1, currentOctagonPart.GetPivot(), currentSide, false);
-			if(n0 < sideLength) {
-				currentOctagonPart = r2;
+			OctagonPart rightBranch = AddOutPart(currentZConn, currentZConn + rightLength, currentOctagonPart.GetPivot(), currentSide, true);
+			OctagonPart leftBranch = AddOutPart(currentZConn, currentZConn + leftLength, currentOctagonPart.GetPivot(), currentSide, false);
+			if(rightLength < sideLength) {
+				currentOctagonPart = leftBranch;
 			} else {
-				currentOctagonPart = r1;
+				currentOctagonPart = rightBranch;
 			}
 			restDistance -= leftW;
 			prevCurrentZ = currentZ;

@@ -4,20 +4,20 @@ public partial class OctagonGenerator : MonoBehaviour
 {
 	private void GeneratorO0002()
 	{
-		int minSidePlus = 4;
-		int maxSidePlus = 4;
+		int minPartCount = 4;
+		int maxPartCount = 4;
 		if (!currentOctagonPart)
 		{
-			minSidePlus = 5;
-			maxSidePlus = 5;
+			minPartCount = 5;
+			maxPartCount = 5;
 		}
-		float partLength = 80f;
+		float partLengthStart = 80f;
 		float gapLengthStart = 30f;
 		float partLengthEnd = 20f;
 		float gapLengthEnd = 5f;
 		// Part length runs linearly from 80 at difficultyMultiplier 0 to 20 at 1, then is rounded.
 		// At 0.5 it is 80-60*0.5 = 50.
-		float partLengthPlusDiff = Mathf.Round(partLength - (partLength - partLengthEnd) * difficultyMultiplier);
+		float partLength = Mathf.Round(partLengthStart - (partLengthStart - partLengthEnd) * difficultyMultiplier);
 		// Gap runs from 30 down to 5 the same way. At 0.5 it is 30-25*0.5 = 17.5, which
 		// Mathf.Round makes 18.
 		float gapLength = Mathf.Round(gapLengthStart - (gapLengthStart - gapLengthEnd) * difficultyMultiplier);
@@ -27,13 +27,13 @@ public partial class OctagonGenerator : MonoBehaviour
 		{
 			gapLength = RandomInt((int)gapLengthEnd);
 		}
-		float diffLength = partLengthPlusDiff - gapLength;
-		// The budget is set so the loop lays between minSidePlus and maxSidePlus parts. The first
-		// part uses up partLengthPlusDiff and each later one uses diffLength, and the 5 keeps a
+		float diffLength = partLength - gapLength;
+		// The budget is set so the loop lays between minPartCount and maxPartCount parts. The first
+		// part uses up partLength and each later one uses diffLength, and the 5 keeps a
 		// budget of exactly n parts from allowing one more. At difficultyMultiplier 0 (part 80,
 		// gap 30, diff 50) with 4 sides the range is 3*50+80-5 = 225 to the same 225, which gives
 		// 4 parts.
-		float levelLengthTemp = RandomInt((int)((minSidePlus - 1) * diffLength + partLengthPlusDiff - 5f), (int)((maxSidePlus - 1) * diffLength + partLengthPlusDiff - 5f));
+		float remainingLength = RandomInt((int)((minPartCount - 1) * diffLength + partLength - 5f), (int)((maxPartCount - 1) * diffLength + partLength - 5f));
 		PrepareContinuity(gapLength);
 		Vector2 pivot = new Vector2();
 		if (currentOctagonPart)
@@ -50,50 +50,50 @@ public partial class OctagonGenerator : MonoBehaviour
 		OctagonPart prevSidePart = currentOctagonPart;
 		// outPartCount caps the out parts at four. When there is no current part, the first pass
 		// adds a plain part and does not count.
-		while (levelLengthTemp > 0f && currentZ < levelLength && outPartCount < 4)
+		while (remainingLength > 0f && currentZ < levelLength && outPartCount < 4)
 		{
 			OctagonPart mainPart = null;
 			OctagonPart sidePart = null;
 			if (!currentOctagonPart)
 			{
-				mainPart = AddPart(fromPos, fromPos + partLengthPlusDiff, pivot, currentSide);
+				mainPart = AddPart(fromPos, fromPos + partLength, pivot, currentSide);
 				sidePart = mainPart;
 			}
 			else
 			{
-				mainPart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), true);
+				mainPart = AddOutPart(fromPos, fromPos + partLength, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), true);
 				// The fourth out part gets no side part, so sidePart stays null there. Obstacles
 				// are placed only when the count is 2, which keeps that null from being used.
 				if (outPartCount != 3)
 				{
-					sidePart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, prevSidePart.GetPivot(), prevSidePart.GetSide(), false);
+					sidePart = AddOutPart(fromPos, fromPos + partLength, prevSidePart.GetPivot(), prevSidePart.GetSide(), false);
 				}
 				outPartCount++;
 			}
-			// minSidePlus is only ever 4 or 5 here, so this test reduces to outPartCount == 2.
-			if ((minSidePlus == 4 && outPartCount == 2) || (minSidePlus == 5 && outPartCount == 2))
+			// minPartCount is only ever 4 or 5 here, so this test reduces to outPartCount == 2.
+			if ((minPartCount == 4 && outPartCount == 2) || (minPartCount == 5 && outPartCount == 2))
 			{
 				OctagonPart obstaclePart = mainPart;
 				if (RandomInt(1) != 0)
 				{
 					obstaclePart = sidePart;
 				}
-				float obstaclePos = partLengthPlusDiff * 0.5f + fromPos;
+				float obstaclePos = partLength * 0.5f + fromPos;
 				AddObstacle(obstaclePos, obstaclePart.GetPivot(), obstaclePart.GetSide());
 			}
 			currentOctagonPart = mainPart;
 			prevSidePart = sidePart;
-			// On the first pass this equals partLengthPlusDiff. After that, fromPos has moved by
-			// part-gap and toPosPrev sits at the previous end, so each step is partLengthPlusDiff
+			// On the first pass this equals partLength. After that, fromPos has moved by
+			// part-gap and toPosPrev sits at the previous end, so each step is partLength
 			// - gapLength. With part 80 and gap 30, currentZ moves 80, then 50, 50 and so on.
-			float stepLength = fromPos + partLengthPlusDiff - toPosPrev;
-			levelLengthTemp -= stepLength;
+			float stepLength = fromPos + partLength - toPosPrev;
+			remainingLength -= stepLength;
 			prevCurrentZ = currentZ;
 			currentZ += stepLength;
-			toPosPrev = fromPos + partLengthPlusDiff;
+			toPosPrev = fromPos + partLength;
 			// The next part starts gapLength before this one ends, so consecutive parts overlap by
 			// gapLength in z.
-			fromPos += partLengthPlusDiff - gapLength;
+			fromPos += partLength - gapLength;
 			if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 			{
 				gapLength = RandomInt((int)gapLengthEnd);
@@ -103,19 +103,19 @@ public partial class OctagonGenerator : MonoBehaviour
 
 	private void GeneratorO0003()
 	{
-		int minSidePlus = 3;
-		int maxSidePlus = 10;
-		float partLength = 80f;
+		int minPartCount = 3;
+		int maxPartCount = 10;
+		float partLengthStart = 80f;
 		float gapLengthStart = 30f;
 		float partLengthEnd = 22f;
 		float gapLengthEnd = 9f;
-		float partLengthPlusDiff = Mathf.Round(partLength - (partLength - partLengthEnd) * difficultyMultiplier);
+		float partLength = Mathf.Round(partLengthStart - (partLengthStart - partLengthEnd) * difficultyMultiplier);
 		float gapLength = Mathf.Round(gapLengthStart - (gapLengthStart - gapLengthEnd) * difficultyMultiplier);
 		// direction is compared only with 1, and any other value takes the opposite out-part
 		// branch.
 		int direction = RandomInt(1) * 2 - 1;
-		float diffLength = partLengthPlusDiff - gapLength;
-		float levelLengthTemp = RandomInt((int)((minSidePlus - 1) * diffLength + partLengthPlusDiff - 5f), (int)((maxSidePlus - 1) * diffLength + partLengthPlusDiff - 5f));
+		float diffLength = partLength - gapLength;
+		float remainingLength = RandomInt((int)((minPartCount - 1) * diffLength + partLength - 5f), (int)((maxPartCount - 1) * diffLength + partLength - 5f));
 		// The continuity overlap is taken 4 shorter than the gap used for placing parts.
 		PrepareContinuity(gapLength - 4f);
 		Vector2 pivot = new Vector2();
@@ -127,64 +127,64 @@ public partial class OctagonGenerator : MonoBehaviour
 		}
 		float fromPos = currentZ;
 		float toPosPrev = currentZ;
-		int counter1 = 0;
-		OctagonPart octagonPartPrev = null;
+		int generateNr = 0;
+		OctagonPart lastPart = null;
 		// When sparseObstacles is set, each of the two end obstacles is kept on its own coin flip.
 		// Otherwise both are always placed.
 		bool sparseObstacles = RandomInt(1) != 0;
-		while (levelLengthTemp > 0f && currentZ < levelLength)
+		while (remainingLength > 0f && currentZ < levelLength)
 		{
-			OctagonPart octagonPartTemp = null;
+			OctagonPart newPart = null;
 			// Obstacles go on the part laid in the previous pass, 0.25 in from each end. The first
 			// two parts of the pattern never get any.
-			if (octagonPartPrev && counter1 > 1)
+			if (lastPart && generateNr > 1)
 			{
 				if (!sparseObstacles || RandomInt(1) != 0)
 				{
-					AddObstacle(octagonPartPrev.GetFromPos() + 0.25f, octagonPartPrev.GetPivot(), octagonPartPrev.GetSide());
+					AddObstacle(lastPart.GetFromPos() + 0.25f, lastPart.GetPivot(), lastPart.GetSide());
 				}
 				if (!sparseObstacles || RandomInt(1) != 0)
 				{
-					AddObstacle(octagonPartPrev.GetToPos() - 0.25f, octagonPartPrev.GetPivot(), octagonPartPrev.GetSide());
+					AddObstacle(lastPart.GetToPos() - 0.25f, lastPart.GetPivot(), lastPart.GetSide());
 				}
 			}
 			if (!currentOctagonPart)
 			{
-				octagonPartTemp = AddPart(fromPos, fromPos + partLengthPlusDiff, pivot, currentSide);
+				newPart = AddPart(fromPos, fromPos + partLength, pivot, currentSide);
 			}
 			else if (direction == 1)
 			{
-				octagonPartTemp = AddOutPart(fromPos, fromPos + partLengthPlusDiff, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), true);
+				newPart = AddOutPart(fromPos, fromPos + partLength, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), true);
 			}
 			else
 			{
-				octagonPartTemp = AddOutPart(fromPos, fromPos + partLengthPlusDiff, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), false);
+				newPart = AddOutPart(fromPos, fromPos + partLength, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), false);
 			}
-			counter1++;
-			currentOctagonPart = octagonPartTemp;
-			octagonPartPrev = octagonPartTemp;
-			float stepLength = fromPos + partLengthPlusDiff - toPosPrev;
-			levelLengthTemp -= stepLength;
+			generateNr++;
+			currentOctagonPart = newPart;
+			lastPart = newPart;
+			float stepLength = fromPos + partLength - toPosPrev;
+			remainingLength -= stepLength;
 			prevCurrentZ = currentZ;
 			currentZ += stepLength;
-			toPosPrev = fromPos + partLengthPlusDiff;
-			fromPos += partLengthPlusDiff - gapLength;
+			toPosPrev = fromPos + partLength;
+			fromPos += partLength - gapLength;
 		}
 	}
 
 	private void GeneratorO0020()
 	{
-		int minSidePlus = 2;
-		int maxSidePlus = 4;
-		float partLength = 80f;
+		int minPartCount = 2;
+		int maxPartCount = 4;
+		float partLengthStart = 80f;
 		float gapLengthStart = 15f;
 		float partLengthEnd = 35f;
 		float gapLengthEnd = 5f;
-		float partLengthPlusDiff = Mathf.Round(partLength - (partLength - partLengthEnd) * difficultyMultiplier);
+		float partLength = Mathf.Round(partLengthStart - (partLengthStart - partLengthEnd) * difficultyMultiplier);
 		float gapLength = Mathf.Round(gapLengthStart - (gapLengthStart - gapLengthEnd) * difficultyMultiplier);
 		int direction = RandomInt(1) * 2 - 1;
-		float diffLength = partLengthPlusDiff - gapLength;
-		float levelLengthTemp = RandomInt((int)((minSidePlus - 1) * diffLength + partLengthPlusDiff - 5f), (int)((maxSidePlus - 1) * diffLength + partLengthPlusDiff - 5f));
+		float diffLength = partLength - gapLength;
+		float remainingLength = RandomInt((int)((minPartCount - 1) * diffLength + partLength - 5f), (int)((maxPartCount - 1) * diffLength + partLength - 5f));
 		PrepareContinuity(0f);
 		Vector2 pivot = new Vector2();
 		if (currentOctagonPart)
@@ -201,25 +201,25 @@ public partial class OctagonGenerator : MonoBehaviour
 		float toPosPrev = currentZ;
 		OctagonPart innerPart = null;
 		OctagonPart outerPart = null;
-		while (levelLengthTemp > 0f && currentZ < levelLength)
+		while (remainingLength > 0f && currentZ < levelLength)
 		{
-			innerPart = AddPart(fromPos, fromPos + partLengthPlusDiff, pivot, currentSide);
+			innerPart = AddPart(fromPos, fromPos + partLength, pivot, currentSide);
 			if (direction == 1)
 			{
-				outerPart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, innerPart.GetPivot(), innerPart.GetSide(), true);
+				outerPart = AddOutPart(fromPos, fromPos + partLength, innerPart.GetPivot(), innerPart.GetSide(), true);
 			}
 			else
 			{
-				outerPart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, innerPart.GetPivot(), innerPart.GetSide(), false);
+				outerPart = AddOutPart(fromPos, fromPos + partLength, innerPart.GetPivot(), innerPart.GetSide(), false);
 			}
 			currentSide = outerPart.GetSide();
 			pivot = outerPart.GetPivot();
-			float stepLength = fromPos + partLengthPlusDiff - toPosPrev;
-			levelLengthTemp -= stepLength;
+			float stepLength = fromPos + partLength - toPosPrev;
+			remainingLength -= stepLength;
 			currentZ += stepLength;
 			prevCurrentZ = currentZ;
-			toPosPrev = fromPos + partLengthPlusDiff;
-			fromPos += partLengthPlusDiff - gapLength;
+			toPosPrev = fromPos + partLength;
+			fromPos += partLength - gapLength;
 			currentSide += 4;
 			currentSide = ClampSide(currentSide);
 		}
@@ -387,21 +387,21 @@ public partial class OctagonGenerator : MonoBehaviour
 
 	private void GeneratorO0050()
 	{
-		int minSidePlus = 2;
-		int maxSidePlus = 4;
-		float partLength = 80f;
+		int minPartCount = 2;
+		int maxPartCount = 4;
+		float partLengthStart = 80f;
 		float gapLengthStart = 30f;
 		float partLengthEnd = 20f;
 		float gapLengthEnd = 5f;
-		float partLengthPlusDiff = Mathf.Round(partLength - (partLength - partLengthEnd) * difficultyMultiplier);
+		float partLength = Mathf.Round(partLengthStart - (partLengthStart - partLengthEnd) * difficultyMultiplier);
 		float gapLength = Mathf.Round(gapLengthStart - (gapLengthStart - gapLengthEnd) * difficultyMultiplier);
 		if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 		{
 			gapLength = RandomInt((int)gapLengthEnd);
 		}
 		int direction = RandomInt(1) * 2 - 1;
-		float diffLength = partLengthPlusDiff - gapLength;
-		float levelLengthTemp = RandomInt((int)((minSidePlus - 1) * diffLength + partLengthPlusDiff - 5f), (int)((maxSidePlus - 1) * diffLength + partLengthPlusDiff - 5f));
+		float diffLength = partLength - gapLength;
+		float remainingLength = RandomInt((int)((minPartCount - 1) * diffLength + partLength - 5f), (int)((maxPartCount - 1) * diffLength + partLength - 5f));
 		PrepareContinuity(gapLength);
 		Vector2 pivot = new Vector2();
 		if (currentOctagonPart)
@@ -413,26 +413,26 @@ public partial class OctagonGenerator : MonoBehaviour
 		}
 		float fromPos = currentZ;
 		float toPosPrev = currentZ;
-		while (levelLengthTemp > 0f && currentZ < levelLength)
+		while (remainingLength > 0f && currentZ < levelLength)
 		{
 			if (!currentOctagonPart)
 			{
-				currentOctagonPart = AddPart(fromPos, fromPos + partLengthPlusDiff, pivot, currentSide);
+				currentOctagonPart = AddPart(fromPos, fromPos + partLength, pivot, currentSide);
 			}
 			else if (direction == 1)
 			{
-				currentOctagonPart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), true);
+				currentOctagonPart = AddOutPart(fromPos, fromPos + partLength, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), true);
 			}
 			else
 			{
-				currentOctagonPart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), false);
+				currentOctagonPart = AddOutPart(fromPos, fromPos + partLength, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), false);
 			}
-			float stepLength = fromPos + partLengthPlusDiff - toPosPrev;
-			levelLengthTemp -= stepLength;
+			float stepLength = fromPos + partLength - toPosPrev;
+			remainingLength -= stepLength;
 			prevCurrentZ = currentZ;
 			currentZ += stepLength;
-			toPosPrev = fromPos + partLengthPlusDiff;
-			fromPos += partLengthPlusDiff - gapLength;
+			toPosPrev = fromPos + partLength;
+			fromPos += partLength - gapLength;
 			direction *= -1;
 			if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 			{
@@ -444,17 +444,17 @@ public partial class OctagonGenerator : MonoBehaviour
 	private void GeneratorO0051()
 	{
 		canRepeatPrevGenerator = false;
-		int minSidePlus = 2;
-		int maxSidePlus = 3;
+		int minPartCount = 2;
+		int maxPartCount = 3;
 		// partCount is always a multiple of 3, one plain part followed by two out parts per group.
 		// With no drawn budget range, the loop lays exactly partCount parts unless levelLength
 		// stops it first.
-		int partCount = RandomInt(minSidePlus, maxSidePlus) * 3;
-		float partLength = 80f;
+		int partCount = RandomInt(minPartCount, maxPartCount) * 3;
+		float partLengthStart = 80f;
 		float gapLengthStart = 30f;
 		float partLengthEnd = 20f;
 		float gapLengthEnd = 5f;
-		float partLengthPlusDiff = Mathf.Round(partLength - (partLength - partLengthEnd) * difficultyMultiplier);
+		float partLength = Mathf.Round(partLengthStart - (partLengthStart - partLengthEnd) * difficultyMultiplier);
 		float gapLength = Mathf.Round(gapLengthStart - (gapLengthStart - gapLengthEnd) * difficultyMultiplier);
 		if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 		{
@@ -462,10 +462,10 @@ public partial class OctagonGenerator : MonoBehaviour
 		}
 		int direction = RandomInt(1) * 2 - 1;
 		int partsUntilTurn = 3;
-		float diffLength = partLengthPlusDiff - gapLength;
+		float diffLength = partLength - gapLength;
 		// The budget is exact: after n parts it is (n-1)*diff + part - 5 - part - (n-1)*diff = -5,
 		// and the loop stops. With part 80, gap 30 and 6 parts that is 5*50+80-5 = 325.
-		float levelLengthTemp = (partCount - 1) * diffLength + partLengthPlusDiff - 5f;
+		float remainingLength = (partCount - 1) * diffLength + partLength - 5f;
 		PrepareContinuity(gapLength);
 		Vector2 pivot = new Vector2();
 		if (currentOctagonPart)
@@ -479,28 +479,28 @@ public partial class OctagonGenerator : MonoBehaviour
 		}
 		float fromPos = currentZ;
 		float toPosPrev = currentZ;
-		while (levelLengthTemp > 0f && currentZ < levelLength)
+		while (remainingLength > 0f && currentZ < levelLength)
 		{
 			// Each group of three begins with a plain part on currentSide at the stored pivot. The
 			// other two branch out from the part before them.
 			if (!currentOctagonPart || partsUntilTurn == 3)
 			{
-				currentOctagonPart = AddPart(fromPos, fromPos + partLengthPlusDiff, pivot, currentSide);
+				currentOctagonPart = AddPart(fromPos, fromPos + partLength, pivot, currentSide);
 			}
 			else if (direction == 1)
 			{
-				currentOctagonPart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), true);
+				currentOctagonPart = AddOutPart(fromPos, fromPos + partLength, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), true);
 			}
 			else
 			{
-				currentOctagonPart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), false);
+				currentOctagonPart = AddOutPart(fromPos, fromPos + partLength, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), false);
 			}
-			float stepLength = fromPos + partLengthPlusDiff - toPosPrev;
-			levelLengthTemp -= stepLength;
+			float stepLength = fromPos + partLength - toPosPrev;
+			remainingLength -= stepLength;
 			prevCurrentZ = currentZ;
 			currentZ += stepLength;
-			toPosPrev = fromPos + partLengthPlusDiff;
-			fromPos += partLengthPlusDiff - gapLength;
+			toPosPrev = fromPos + partLength;
+			fromPos += partLength - gapLength;
 			partsUntilTurn--;
 			// At the end of a group, the next group moves four sides round and pivots off the last
 			// part laid.
@@ -527,14 +527,14 @@ public partial class OctagonGenerator : MonoBehaviour
 	private void GeneratorO0052()
 	{
 		canRepeatPrevGenerator = false;
-		int minSidePlus = 2;
-		int maxSidePlus = 3;
-		int partCount = RandomInt(minSidePlus, maxSidePlus) * 3;
-		float partLength = 80f;
+		int minPartCount = 2;
+		int maxPartCount = 3;
+		int partCount = RandomInt(minPartCount, maxPartCount) * 3;
+		float partLengthStart = 80f;
 		float gapLengthStart = 30f;
 		float partLengthEnd = 20f;
 		float gapLengthEnd = 5f;
-		float partLengthPlusDiff = Mathf.Round(partLength - (partLength - partLengthEnd) * difficultyMultiplier);
+		float partLength = Mathf.Round(partLengthStart - (partLengthStart - partLengthEnd) * difficultyMultiplier);
 		float gapLength = Mathf.Round(gapLengthStart - (gapLengthStart - gapLengthEnd) * difficultyMultiplier);
 		if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 		{
@@ -542,8 +542,8 @@ public partial class OctagonGenerator : MonoBehaviour
 		}
 		int direction = RandomInt(1) * 2 - 1;
 		int partsUntilTurn = 3;
-		float diffLength = partLengthPlusDiff - gapLength;
-		float levelLengthTemp = (partCount - 1) * diffLength + partLengthPlusDiff - 5f;
+		float diffLength = partLength - gapLength;
+		float remainingLength = (partCount - 1) * diffLength + partLength - 5f;
 		PrepareContinuity(gapLength);
 		Vector2 pivot = new Vector2();
 		if (currentOctagonPart)
@@ -556,26 +556,26 @@ public partial class OctagonGenerator : MonoBehaviour
 		}
 		float fromPos = currentZ;
 		float toPosPrev = currentZ;
-		while (levelLengthTemp > 0f && currentZ < levelLength)
+		while (remainingLength > 0f && currentZ < levelLength)
 		{
 			if (!currentOctagonPart || partsUntilTurn == 3)
 			{
-				currentOctagonPart = AddPart(fromPos, fromPos + partLengthPlusDiff, pivot, currentSide);
+				currentOctagonPart = AddPart(fromPos, fromPos + partLength, pivot, currentSide);
 			}
 			else if (direction == 1)
 			{
-				currentOctagonPart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), true);
+				currentOctagonPart = AddOutPart(fromPos, fromPos + partLength, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), true);
 			}
 			else
 			{
-				currentOctagonPart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), false);
+				currentOctagonPart = AddOutPart(fromPos, fromPos + partLength, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), false);
 			}
-			float stepLength = fromPos + partLengthPlusDiff - toPosPrev;
-			levelLengthTemp -= stepLength;
+			float stepLength = fromPos + partLength - toPosPrev;
+			remainingLength -= stepLength;
 			prevCurrentZ = currentZ;
 			currentZ += stepLength;
-			toPosPrev = fromPos + partLengthPlusDiff;
-			fromPos += partLengthPlusDiff - gapLength;
+			toPosPrev = fromPos + partLength;
+			fromPos += partLength - gapLength;
 			partsUntilTurn--;
 			if (partsUntilTurn == 0)
 			{
@@ -601,15 +601,15 @@ public partial class OctagonGenerator : MonoBehaviour
 	private void GeneratorO0053()
 	{
 		canRepeatPrevGenerator = false;
-		int minSidePlus = 2;
-		int maxSidePlus = 4;
+		int minPartCount = 2;
+		int maxPartCount = 4;
 		// Groups here are two parts, one plain and one out, so partCount is even.
-		int partCount = RandomInt(minSidePlus, maxSidePlus) * 2;
-		float partLength = 80f;
+		int partCount = RandomInt(minPartCount, maxPartCount) * 2;
+		float partLengthStart = 80f;
 		float gapLengthStart = 30f;
 		float partLengthEnd = 25f;
 		float gapLengthEnd = 5f;
-		float partLengthPlusDiff = Mathf.Round(partLength - (partLength - partLengthEnd) * difficultyMultiplier);
+		float partLength = Mathf.Round(partLengthStart - (partLengthStart - partLengthEnd) * difficultyMultiplier);
 		float gapLength = Mathf.Round(gapLengthStart - (gapLengthStart - gapLengthEnd) * difficultyMultiplier);
 		if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 		{
@@ -617,8 +617,8 @@ public partial class OctagonGenerator : MonoBehaviour
 		}
 		int direction = RandomInt(1) * 2 - 1;
 		int partsUntilTurn = 2;
-		float diffLength = partLengthPlusDiff - gapLength;
-		float levelLengthTemp = (partCount - 1) * diffLength + partLengthPlusDiff - 5f;
+		float diffLength = partLength - gapLength;
+		float remainingLength = (partCount - 1) * diffLength + partLength - 5f;
 		PrepareContinuity(gapLength);
 		Vector2 pivot = new Vector2();
 		if (currentOctagonPart)
@@ -631,26 +631,26 @@ public partial class OctagonGenerator : MonoBehaviour
 		}
 		float fromPos = currentZ;
 		float toPosPrev = currentZ;
-		while (levelLengthTemp > 0f && currentZ < levelLength)
+		while (remainingLength > 0f && currentZ < levelLength)
 		{
 			if (!currentOctagonPart || partsUntilTurn == 2)
 			{
-				currentOctagonPart = AddPart(fromPos, fromPos + partLengthPlusDiff, pivot, currentSide);
+				currentOctagonPart = AddPart(fromPos, fromPos + partLength, pivot, currentSide);
 			}
 			else if (direction == 1)
 			{
-				currentOctagonPart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), true);
+				currentOctagonPart = AddOutPart(fromPos, fromPos + partLength, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), true);
 			}
 			else
 			{
-				currentOctagonPart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), false);
+				currentOctagonPart = AddOutPart(fromPos, fromPos + partLength, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), false);
 			}
-			float stepLength = fromPos + partLengthPlusDiff - toPosPrev;
-			levelLengthTemp -= stepLength;
+			float stepLength = fromPos + partLength - toPosPrev;
+			remainingLength -= stepLength;
 			prevCurrentZ = currentZ;
 			currentZ += stepLength;
-			toPosPrev = fromPos + partLengthPlusDiff;
-			fromPos += partLengthPlusDiff - gapLength;
+			toPosPrev = fromPos + partLength;
+			fromPos += partLength - gapLength;
 			partsUntilTurn--;
 			if (partsUntilTurn == 0)
 			{
@@ -675,14 +675,14 @@ public partial class OctagonGenerator : MonoBehaviour
 	private void GeneratorO0054()
 	{
 		canRepeatPrevGenerator = false;
-		int minSidePlus = 2;
-		int maxSidePlus = 4;
-		int partCount = RandomInt(minSidePlus, maxSidePlus) * 2;
-		float partLength = 80f;
+		int minPartCount = 2;
+		int maxPartCount = 4;
+		int partCount = RandomInt(minPartCount, maxPartCount) * 2;
+		float partLengthStart = 80f;
 		float gapLengthStart = 30f;
 		float partLengthEnd = 25f;
 		float gapLengthEnd = 5f;
-		float partLengthPlusDiff = Mathf.Round(partLength - (partLength - partLengthEnd) * difficultyMultiplier);
+		float partLength = Mathf.Round(partLengthStart - (partLengthStart - partLengthEnd) * difficultyMultiplier);
 		float gapLength = Mathf.Round(gapLengthStart - (gapLengthStart - gapLengthEnd) * difficultyMultiplier);
 		if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 		{
@@ -690,8 +690,8 @@ public partial class OctagonGenerator : MonoBehaviour
 		}
 		int direction = RandomInt(1) * 2 - 1;
 		int partsUntilTurn = 2;
-		float diffLength = partLengthPlusDiff - gapLength;
-		float levelLengthTemp = (partCount - 1) * diffLength + partLengthPlusDiff - 5f;
+		float diffLength = partLength - gapLength;
+		float remainingLength = (partCount - 1) * diffLength + partLength - 5f;
 		PrepareContinuity(gapLength);
 		Vector2 pivot = new Vector2();
 		if (currentOctagonPart)
@@ -704,26 +704,26 @@ public partial class OctagonGenerator : MonoBehaviour
 		}
 		float fromPos = currentZ;
 		float toPosPrev = currentZ;
-		while (levelLengthTemp > 0f && currentZ < levelLength)
+		while (remainingLength > 0f && currentZ < levelLength)
 		{
 			if (!currentOctagonPart || partsUntilTurn == 2)
 			{
-				currentOctagonPart = AddPart(fromPos, fromPos + partLengthPlusDiff, pivot, currentSide);
+				currentOctagonPart = AddPart(fromPos, fromPos + partLength, pivot, currentSide);
 			}
 			else if (direction == 1)
 			{
-				currentOctagonPart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), true);
+				currentOctagonPart = AddOutPart(fromPos, fromPos + partLength, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), true);
 			}
 			else
 			{
-				currentOctagonPart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), false);
+				currentOctagonPart = AddOutPart(fromPos, fromPos + partLength, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), false);
 			}
-			float stepLength = fromPos + partLengthPlusDiff - toPosPrev;
-			levelLengthTemp -= stepLength;
+			float stepLength = fromPos + partLength - toPosPrev;
+			remainingLength -= stepLength;
 			prevCurrentZ = currentZ;
 			currentZ += stepLength;
-			toPosPrev = fromPos + partLengthPlusDiff;
-			fromPos += partLengthPlusDiff - gapLength;
+			toPosPrev = fromPos + partLength;
+			fromPos += partLength - gapLength;
 			partsUntilTurn--;
 			if (partsUntilTurn == 0)
 			{
@@ -748,16 +748,16 @@ public partial class OctagonGenerator : MonoBehaviour
 	private void GeneratorO0055()
 	{
 		canRepeatPrevGenerator = false;
-		int minSidePlus = 2;
-		int maxSidePlus = 3;
-		int partCount = RandomInt(minSidePlus, maxSidePlus) * 3;
-		float partLength = 80f;
+		int minPartCount = 2;
+		int maxPartCount = 3;
+		int partCount = RandomInt(minPartCount, maxPartCount) * 3;
+		float partLengthStart = 80f;
 		float gapLengthStart = 30f;
 		float partLengthEnd = 20f;
 		// gapLengthEnd of 2 lets gaps close to 2 at full difficulty, and random gaps come from
 		// RandomInt(2).
 		float gapLengthEnd = 2f;
-		float partLengthPlusDiff = Mathf.Round(partLength - (partLength - partLengthEnd) * difficultyMultiplier);
+		float partLength = Mathf.Round(partLengthStart - (partLengthStart - partLengthEnd) * difficultyMultiplier);
 		float gapLength = Mathf.Round(gapLengthStart - (gapLengthStart - gapLengthEnd) * difficultyMultiplier);
 		if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 		{
@@ -765,8 +765,8 @@ public partial class OctagonGenerator : MonoBehaviour
 		}
 		int direction = RandomInt(1) * 2 - 1;
 		int partsUntilTurn = 3;
-		float diffLength = partLengthPlusDiff - gapLength;
-		float levelLengthTemp = (partCount - 1) * diffLength + partLengthPlusDiff - 5f;
+		float diffLength = partLength - gapLength;
+		float remainingLength = (partCount - 1) * diffLength + partLength - 5f;
 		PrepareContinuity(gapLength);
 		Vector2 pivot = new Vector2();
 		if (currentOctagonPart)
@@ -779,22 +779,22 @@ public partial class OctagonGenerator : MonoBehaviour
 		}
 		float fromPos = currentZ;
 		float toPosPrev = currentZ;
-		while (levelLengthTemp > 0f && currentZ < levelLength)
+		while (remainingLength > 0f && currentZ < levelLength)
 		{
 			// prevPart is the part laid before this pass. The side part branches from it in the
 			// direction opposite to the main out part.
 			OctagonPart prevPart = currentOctagonPart;
 			if (!currentOctagonPart || partsUntilTurn == 3)
 			{
-				currentOctagonPart = AddPart(fromPos, fromPos + partLengthPlusDiff, pivot, currentSide);
+				currentOctagonPart = AddPart(fromPos, fromPos + partLength, pivot, currentSide);
 			}
 			else if (direction == 1)
 			{
-				currentOctagonPart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), true);
+				currentOctagonPart = AddOutPart(fromPos, fromPos + partLength, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), true);
 			}
 			else
 			{
-				currentOctagonPart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), false);
+				currentOctagonPart = AddOutPart(fromPos, fromPos + partLength, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), false);
 			}
 			// partsUntilTurn is 2 only on the first out part of each group, so every group gets
 			// one branch and one obstacle.
@@ -803,11 +803,11 @@ public partial class OctagonGenerator : MonoBehaviour
 				OctagonPart sidePart = null;
 				if (direction == 1)
 				{
-					sidePart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, prevPart.GetPivot(), prevPart.GetSide(), false);
+					sidePart = AddOutPart(fromPos, fromPos + partLength, prevPart.GetPivot(), prevPart.GetSide(), false);
 				}
 				else
 				{
-					sidePart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, prevPart.GetPivot(), prevPart.GetSide(), true);
+					sidePart = AddOutPart(fromPos, fromPos + partLength, prevPart.GetPivot(), prevPart.GetSide(), true);
 				}
 				OctagonPart obstacleTarget = sidePart;
 				if (RandomInt(1) != 0)
@@ -818,12 +818,12 @@ public partial class OctagonGenerator : MonoBehaviour
 				float obstaclePos = obstacleTarget.GetFromPos() + (obstacleTarget.GetToPos() - obstacleTarget.GetFromPos()) * 0.5f;
 				AddObstacle(obstaclePos, obstacleTarget.GetPivot(), obstacleTarget.GetSide());
 			}
-			float stepLength = fromPos + partLengthPlusDiff - toPosPrev;
-			levelLengthTemp -= stepLength;
+			float stepLength = fromPos + partLength - toPosPrev;
+			remainingLength -= stepLength;
 			prevCurrentZ = currentZ;
 			currentZ += stepLength;
-			toPosPrev = fromPos + partLengthPlusDiff;
-			fromPos += partLengthPlusDiff - gapLength;
+			toPosPrev = fromPos + partLength;
+			fromPos += partLength - gapLength;
 			partsUntilTurn--;
 			if (partsUntilTurn == 0)
 			{
@@ -845,20 +845,20 @@ public partial class OctagonGenerator : MonoBehaviour
 	private void GeneratorO0056()
 	{
 		canRepeatPrevGenerator = false;
-		int minSidePlus = 2;
-		int maxSidePlus = 3;
-		int partCount = RandomInt(minSidePlus, maxSidePlus) * 3;
-		float partLength = 80f;
+		int minPartCount = 2;
+		int maxPartCount = 3;
+		int partCount = RandomInt(minPartCount, maxPartCount) * 3;
+		float partLengthStart = 80f;
 		float gapLengthStart = 30f;
 		float partLengthEnd = 20f;
 		float gapLengthEnd = 2f;
-		float partLengthPlusDiff = Mathf.Round(partLength - (partLength - partLengthEnd) * difficultyMultiplier);
+		float partLength = Mathf.Round(partLengthStart - (partLengthStart - partLengthEnd) * difficultyMultiplier);
 		float gapLength = Mathf.Round(gapLengthStart - (gapLengthStart - gapLengthEnd) * difficultyMultiplier);
 		// This variant never randomises the gap, so gaps here always follow difficulty.
 		int direction = RandomInt(1) * 2 - 1;
 		int partsUntilTurn = 3;
-		float diffLength = partLengthPlusDiff - gapLength;
-		float levelLengthTemp = (partCount - 1) * diffLength + partLengthPlusDiff - 5f;
+		float diffLength = partLength - gapLength;
+		float remainingLength = (partCount - 1) * diffLength + partLength - 5f;
 		PrepareContinuity(gapLength);
 		Vector2 pivot = new Vector2();
 		if (currentOctagonPart)
@@ -871,36 +871,36 @@ public partial class OctagonGenerator : MonoBehaviour
 		}
 		float fromPos = currentZ;
 		float toPosPrev = currentZ;
-		while (levelLengthTemp > 0f && currentZ < levelLength)
+		while (remainingLength > 0f && currentZ < levelLength)
 		{
 			OctagonPart prevPart = currentOctagonPart;
 			if (!currentOctagonPart || partsUntilTurn == 3)
 			{
-				currentOctagonPart = AddPart(fromPos, fromPos + partLengthPlusDiff, pivot, currentSide);
+				currentOctagonPart = AddPart(fromPos, fromPos + partLength, pivot, currentSide);
 			}
 			else if (direction == 1)
 			{
-				currentOctagonPart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), true);
+				currentOctagonPart = AddOutPart(fromPos, fromPos + partLength, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), true);
 			}
 			else
 			{
-				currentOctagonPart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), false);
+				currentOctagonPart = AddOutPart(fromPos, fromPos + partLength, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), false);
 			}
 			if (partsUntilTurn == 2)
 			{
 				OctagonPart sidePart = null;
 				if (direction == 1)
 				{
-					sidePart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, prevPart.GetPivot(), prevPart.GetSide(), false);
+					sidePart = AddOutPart(fromPos, fromPos + partLength, prevPart.GetPivot(), prevPart.GetSide(), false);
 				}
 				else
 				{
-					sidePart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, prevPart.GetPivot(), prevPart.GetSide(), true);
+					sidePart = AddOutPart(fromPos, fromPos + partLength, prevPart.GetPivot(), prevPart.GetSide(), true);
 				}
 				// Three lanes share this z range: the main out part (lane 0), a straight copy of
 				// the previous part (lane 1) and the opposite branch (lane 2). Any value other
 				// than 1 or 2 falls to lane 0.
-				OctagonPart middlePart = AddPart(fromPos, fromPos + partLengthPlusDiff, prevPart.GetPivot(), prevPart.GetSide());
+				OctagonPart middlePart = AddPart(fromPos, fromPos + partLength, prevPart.GetPivot(), prevPart.GetSide());
 				int firstObstacleLane = RandomInt(2);
 				int secondObstacleLane;
 				// The second lane is redrawn until it differs from the first, so the two obstacles
@@ -931,12 +931,12 @@ public partial class OctagonGenerator : MonoBehaviour
 				obstaclePos = obstacleTarget.GetFromPos() + (obstacleTarget.GetToPos() - obstacleTarget.GetFromPos()) * 0.5f;
 				AddObstacle(obstaclePos, obstacleTarget.GetPivot(), obstacleTarget.GetSide());
 			}
-			float stepLength = fromPos + partLengthPlusDiff - toPosPrev;
-			levelLengthTemp -= stepLength;
+			float stepLength = fromPos + partLength - toPosPrev;
+			remainingLength -= stepLength;
 			prevCurrentZ = currentZ;
 			currentZ += stepLength;
-			toPosPrev = fromPos + partLengthPlusDiff;
-			fromPos += partLengthPlusDiff - gapLength;
+			toPosPrev = fromPos + partLength;
+			fromPos += partLength - gapLength;
 			partsUntilTurn--;
 			if (partsUntilTurn == 0)
 			{
@@ -953,23 +953,23 @@ public partial class OctagonGenerator : MonoBehaviour
 
 	private void GeneratorO0060()
 	{
-		int minSidePlus = 1;
-		int maxSidePlus = 3;
+		int minPartCount = 1;
+		int maxPartCount = 3;
 		// partCount is even because each loop pass lays two parts, the forked pair and then a
 		// plain part.
-		int partCount = RandomInt(minSidePlus, maxSidePlus) * 2;
-		float partLength = 80f;
+		int partCount = RandomInt(minPartCount, maxPartCount) * 2;
+		float partLengthStart = 80f;
 		float gapLengthStart = 15f;
 		float partLengthEnd = 40f;
 		float gapLengthEnd = 5f;
-		float partLengthPlusDiff = Mathf.Round(partLength - (partLength - partLengthEnd) * difficultyMultiplier);
+		float partLength = Mathf.Round(partLengthStart - (partLengthStart - partLengthEnd) * difficultyMultiplier);
 		float gapLength = Mathf.Round(gapLengthStart - (gapLengthStart - gapLengthEnd) * difficultyMultiplier);
 		if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 		{
 			gapLength = RandomInt((int)gapLengthEnd);
 		}
-		float diffLength = partLengthPlusDiff - gapLength;
-		float levelLengthTemp = (partCount - 1) * diffLength + partLengthPlusDiff - 5f;
+		float diffLength = partLength - gapLength;
+		float remainingLength = (partCount - 1) * diffLength + partLength - 5f;
 		PrepareContinuity(gapLength);
 		float fromPos = currentZ;
 		float toPosPrev = currentZ;
@@ -986,20 +986,20 @@ public partial class OctagonGenerator : MonoBehaviour
 		{
 			// With no part to join, a plain lead-in part is laid first and its full length is
 			// counted.
-			currentOctagonPart = AddPart(fromPos, fromPos + partLengthPlusDiff, pivot, currentSide);
+			currentOctagonPart = AddPart(fromPos, fromPos + partLength, pivot, currentSide);
 			prevCurrentZ = currentZ;
-			currentZ += partLengthPlusDiff;
-			toPosPrev = fromPos + partLengthPlusDiff;
-			fromPos += partLengthPlusDiff - gapLength;
+			currentZ += partLength;
+			toPosPrev = fromPos + partLength;
+			fromPos += partLength - gapLength;
 		}
 		// stepLength is fixed before the loop. In both start cases it comes out as
-		// partLengthPlusDiff - gapLength, and every part uses it.
-		float stepLength = fromPos + partLengthPlusDiff - toPosPrev;
-		while (levelLengthTemp > 0f && currentZ < levelLength)
+		// partLength - gapLength, and every part uses it.
+		float stepLength = fromPos + partLength - toPosPrev;
+		while (remainingLength > 0f && currentZ < levelLength)
 		{
 			// Both forks branch from the same pivot and side, one each way.
-			OctagonPart part = AddOutPart(fromPos, fromPos + partLengthPlusDiff, pivot, currentSide, true);
-			OctagonPart otherPart = AddOutPart(fromPos, fromPos + partLengthPlusDiff, pivot, currentSide, false);
+			OctagonPart part = AddOutPart(fromPos, fromPos + partLength, pivot, currentSide, true);
+			OctagonPart otherPart = AddOutPart(fromPos, fromPos + partLength, pivot, currentSide, false);
 			int obstacleCount = RandomInt(1, 3);
 			OctagonPart obstacleTarget = part;
 			if (RandomInt(1) != 0)
@@ -1008,7 +1008,7 @@ public partial class OctagonGenerator : MonoBehaviour
 			}
 			// Obstacles are spread evenly with equal margins. For example, 2 obstacles on a 60
 			// part sit at 20 and 40.
-			float obstacleSpacing = partLengthPlusDiff / (obstacleCount + 1);
+			float obstacleSpacing = partLength / (obstacleCount + 1);
 			for (int i = 1; i <= obstacleCount; i++)
 			{
 				float obstaclePos = fromPos + obstacleSpacing * i;
@@ -1016,37 +1016,37 @@ public partial class OctagonGenerator : MonoBehaviour
 			}
 			// The budget and currentZ are charged twice per pass, once for the fork and once for
 			// the plain part after it.
-			levelLengthTemp -= stepLength;
+			remainingLength -= stepLength;
 			prevCurrentZ = currentZ;
 			currentZ += stepLength;
-			fromPos += partLengthPlusDiff - gapLength;
+			fromPos += partLength - gapLength;
 			// A plain part on the original side follows each fork, so forks and straight parts
 			// alternate.
-			currentOctagonPart = AddPart(fromPos, fromPos + partLengthPlusDiff, pivot, currentSide);
-			levelLengthTemp -= stepLength;
+			currentOctagonPart = AddPart(fromPos, fromPos + partLength, pivot, currentSide);
+			remainingLength -= stepLength;
 			prevCurrentZ = currentZ;
 			currentZ += stepLength;
-			fromPos += partLengthPlusDiff - gapLength;
+			fromPos += partLength - gapLength;
 		}
 	}
 
 	private void GeneratorO0061()
 	{
-		int minSidePlus = 1;
-		int maxSidePlus = 3;
-		int partCount = RandomInt(minSidePlus, maxSidePlus) * 2;
-		float partLength = 50f;
+		int minPartCount = 1;
+		int maxPartCount = 3;
+		int partCount = RandomInt(minPartCount, maxPartCount) * 2;
+		float partLengthStart = 50f;
 		float gapLengthStart = 15f;
 		float partLengthEnd = 26f;
 		float gapLengthEnd = 5f;
-		float partLengthPlusDiff = Mathf.Round(partLength - (partLength - partLengthEnd) * difficultyMultiplier);
+		float partLength = Mathf.Round(partLengthStart - (partLengthStart - partLengthEnd) * difficultyMultiplier);
 		float gapLength = Mathf.Round(gapLengthStart - (gapLengthStart - gapLengthEnd) * difficultyMultiplier);
 		if ((selectedLevel >= HARD_OVERLOAD && !isEndlessMode) || (isEndlessMode && currentZ > 4000f))
 		{
 			gapLength = RandomInt((int)gapLengthEnd);
 		}
-		float diffLength = partLengthPlusDiff - gapLength;
-		float levelLengthTemp = (partCount - 1) * diffLength + partLengthPlusDiff - 5f;
+		float diffLength = partLength - gapLength;
+		float remainingLength = (partCount - 1) * diffLength + partLength - 5f;
 		PrepareContinuity(gapLength);
 		float fromPos = currentZ;
 		float toPosPrev = currentZ;
@@ -1059,17 +1059,17 @@ public partial class OctagonGenerator : MonoBehaviour
 		}
 		if (!currentOctagonPart)
 		{
-			currentOctagonPart = AddPart(fromPos, fromPos + partLengthPlusDiff, pivot, currentSide);
+			currentOctagonPart = AddPart(fromPos, fromPos + partLength, pivot, currentSide);
 			prevCurrentZ = currentZ;
-			currentZ += partLengthPlusDiff;
-			toPosPrev = fromPos + partLengthPlusDiff;
-			fromPos += partLengthPlusDiff - gapLength;
+			currentZ += partLength;
+			toPosPrev = fromPos + partLength;
+			fromPos += partLength - gapLength;
 		}
-		float stepLength = fromPos + partLengthPlusDiff - toPosPrev;
-		while (levelLengthTemp > 0f && currentZ < levelLength)
+		float stepLength = fromPos + partLength - toPosPrev;
+		while (remainingLength > 0f && currentZ < levelLength)
 		{
-			float firstLength = partLengthPlusDiff;
-			float secondLength = partLengthPlusDiff;
+			float firstLength = partLength;
+			float secondLength = partLength;
 			// One fork is cut to half length at random. For example, with part 50 one branch runs
 			// 50 and the other 25.
 			if (RandomInt(1) != 0)
@@ -1084,15 +1084,15 @@ public partial class OctagonGenerator : MonoBehaviour
 			// currentOctagonPart.
 			AddOutPart(fromPos, fromPos + firstLength, pivot, currentSide, true);
 			AddOutPart(fromPos, fromPos + secondLength, pivot, currentSide, false);
-			levelLengthTemp -= stepLength;
+			remainingLength -= stepLength;
 			prevCurrentZ = currentZ;
 			currentZ += stepLength;
-			fromPos += partLengthPlusDiff - gapLength;
-			currentOctagonPart = AddPart(fromPos, fromPos + partLengthPlusDiff, pivot, currentSide);
-			levelLengthTemp -= stepLength;
+			fromPos += partLength - gapLength;
+			currentOctagonPart = AddPart(fromPos, fromPos + partLength, pivot, currentSide);
+			remainingLength -= stepLength;
 			prevCurrentZ = currentZ;
 			currentZ += stepLength;
-			fromPos += partLengthPlusDiff - gapLength;
+			fromPos += partLength - gapLength;
 		}
 	}
 }
