@@ -192,7 +192,7 @@ public class Player : MonoBehaviour {
 				// In endless mode the speed cap grows with distance. At distance 0 it is 0.75
 				// units per step (45 after the ×60). It reaches the 1.055 ceiling when d = 1, at a
 				// distance of about 7935.
-				float d = (float)distanceTraveled * 0.00012602395f;
+				float d = distanceTraveled * 0.00012602395f;
 					maxSpeed = 0.75f + 0.305f * d;
 					if(maxSpeed > 1.055f) {
 						maxSpeed = 1.055f;
@@ -399,9 +399,9 @@ public class Player : MonoBehaviour {
 			
 			// Taps in the top-right 88×88 corner are ignored. The corner is measured in a
 			// reference space 640 units high, whose width follows the aspect ratio.
-			bool fileChangeCondition = touchControlX > touchControlResolutionX - 88f && touchControlY > 552f;
+			bool tapInTopRightCorner = touchControlX > touchControlResolutionX - 88f && touchControlY > 552f;
 			
-			if(!octagonManager.IsSwipeControls() && !fileChangeCondition) {
+			if(!octagonManager.IsSwipeControls() && !tapInTopRightCorner) {
 				// Tap mode uses the lower half for left and right moves and the upper half for
 				// flips. The side of the upper half that was tapped picks the flip direction.
 				if(Input.mousePosition.y < Screen.height / 2) {
@@ -575,8 +575,7 @@ public class Player : MonoBehaviour {
 		// the default duration.
 		float zCoord = distanceTraveled + (useFuturePos ? moveAnimationDuration * 60f * currentSpeed : 0f);
 
-		Ray ray;
-		ray = new Ray();
+		Ray ray = new Ray();
 		ray.origin = Vector2To3(pivot, zCoord);
 		Vector2 endPivot = octagonGenerator.OpposingPivot(pivot, side);
 		Vector3 endPos = Vector2To3(endPivot, zCoord);
@@ -595,21 +594,20 @@ public class Player : MonoBehaviour {
 	
 	void CheckObstacleHit() {
 		RaycastHit hit;
-		Ray rayOneSec;
-		rayOneSec = new Ray();
-		rayOneSec.origin = thisTransform.position;
-		rayOneSec.direction = thisTransform.TransformDirection(new Vector3(0f, -1f, 0f));
+		Ray obstacleRay = new Ray();
+		obstacleRay.origin = thisTransform.position;
+		obstacleRay.direction = thisTransform.TransformDirection(new Vector3(0f, -1f, 0f));
 		// The ray is cast along the runner's local down axis, out to the tunnel radius, against
 		// layer 9 only.
-		if(Physics.Raycast(rayOneSec, out hit, octagonGenerator.octagonRadius, 1 << 9)) {
-			Vector3 ocPos = hit.collider.gameObject.transform.position;
+		if(Physics.Raycast(obstacleRay, out hit, octagonGenerator.octagonRadius, 1 << 9)) {
+			Vector3 obstaclePos = hit.collider.gameObject.transform.position;
 			
 			// An obstacle counts only once, because a hit must lie further along z than the last
 			// one counted. While the ray stays on the same obstacle over several steps, this stops
 			// the count from growing.
-			if(ocPos.z > hitObstacleZ) {
+			if(obstaclePos.z > hitObstacleZ) {
                                 AudioManager.Instance.HitObstacle();
-				hitObstacleZ = ocPos.z;
+				hitObstacleZ = obstaclePos.z;
 				hitObstaclesCount++;
 				// Each newly hit obstacle lengthens the shake: the first hit gives 10/60 s, the
 				// second 40/60 s and the third 70/60 s.
@@ -624,8 +622,8 @@ public class Player : MonoBehaviour {
 	
 	Vector2 PlayerBodyPosXY(Vector2 pivot, int side) {
 		// Side 0 points straight down (−90°), and each further side adds 45°.
-		float constantXY = side * Mathf.PI / 4f - Mathf.PI / 2f;
-		return PositionAtCircle(pivot, constantXY, bodyDistanceFromPivot);
+		float angle = side * Mathf.PI / 4f - Mathf.PI / 2f;
+		return PositionAtCircle(pivot, angle, bodyDistanceFromPivot);
 	}
 
 	/// <summary>
@@ -704,7 +702,7 @@ public class Player : MonoBehaviour {
 		float angle = side * Mathf.PI / 4f;
 		float rotation = 0f;
 		float rotationBody = 0f;
-		float xyAngle = -bodyDistanceFromPivot;
+		float bodyOffsetY = -bodyDistanceFromPivot;
 		float rotationShadow = 0f;
 		
 		// fullProgress rises 0→1 by the middle of the animation and falls back to 0, giving a jump
@@ -738,7 +736,7 @@ public class Player : MonoBehaviour {
 			angle += animationProgress * Mathf.PI / 4f;
 			rotationBody += animationProgress * Mathf.PI / 4f;
 			
-			xyAngle = -2f * octagonGenerator.octagonRadius + PlayerBodyDistanceFromOuterPivotForOuterMoveAnimation();
+			bodyOffsetY = -2f * octagonGenerator.octagonRadius + PlayerBodyDistanceFromOuterPivotForOuterMoveAnimation();
 			
 			rotationShadow = -hullSwingProgress * Mathf.PI / 20f;
 		} else if(animationState == AnimationState.MoveToRight) {
@@ -756,7 +754,7 @@ public class Player : MonoBehaviour {
 			angle -= animationProgress * Mathf.PI / 4f;
 			rotationBody -= animationProgress * Mathf.PI / 4f;
 			
-			xyAngle = -2f * octagonGenerator.octagonRadius + PlayerBodyDistanceFromOuterPivotForOuterMoveAnimation();
+			bodyOffsetY = -2f * octagonGenerator.octagonRadius + PlayerBodyDistanceFromOuterPivotForOuterMoveAnimation();
 			
 			rotationShadow = hullSwingProgress * Mathf.PI / 20f;
 		} else if(animationState == AnimationState.JumpToTopFromLeft) {
@@ -765,22 +763,22 @@ public class Player : MonoBehaviour {
 			
 			//jump height
 			rotation = animationProgress * Mathf.PI * 2f;
-			xyAngle = bodyDistanceFromPivot * (fullProgress - 1f);
+			bodyOffsetY = bodyDistanceFromPivot * (fullProgress - 1f);
 		} else if(animationState == AnimationState.JumpToTopFromRight) {
 			//swing
 			angle += animationProgress * Mathf.PI;
 			
 			//jump height
 			rotation = animationProgress * Mathf.PI * 2f;
-			xyAngle = bodyDistanceFromPivot * (fullProgress - 1f);
+			bodyOffsetY = bodyDistanceFromPivot * (fullProgress - 1f);
 		} else if(animationState == AnimationState.Jump) {
 			//jump height
 			rotation = animationProgress * Mathf.PI * 4f;
-			xyAngle = bodyDistanceFromPivot * (fullProgress - 1f);
+			bodyOffsetY = bodyDistanceFromPivot * (fullProgress - 1f);
 		} else if(animationState == AnimationState.FallDown) {
 			// Fall offset = free fall under gravity over elapsed fall time. If the runner flipped
 			// onto a gap, the fall also keeps a speed of one tunnel diameter per jump duration.
-			xyAngle = -bodyDistanceFromPivot - gravity * Mathf.Pow(animationProgress * fallAnimationDuration, 2f) / 2f - (jumpedToNothingOnOtherSide ? 2f * octagonGenerator.octagonRadius / jumpAnimationDuration * animationProgress * fallAnimationDuration : 0f);
+			bodyOffsetY = -bodyDistanceFromPivot - gravity * Mathf.Pow(animationProgress * fallAnimationDuration, 2f) / 2f - (jumpedToNothingOnOtherSide ? 2f * octagonGenerator.octagonRadius / jumpAnimationDuration * animationProgress * fallAnimationDuration : 0f);
 		}
 		
 			// The runner's z always equals the distance traveled, so the camera and the tunnel
@@ -796,7 +794,7 @@ public class Player : MonoBehaviour {
 			cameraTransform.localPosition = new Vector3(0f, 0f, cameraZOffset);
 		}
 		cameraTransform.LookAt(thisTransform.position, thisTransform.up);
-		bodyTransform.localPosition = new Vector3(0f, xyAngle, 0f);
+		bodyTransform.localPosition = new Vector3(0f, bodyOffsetY, 0f);
 		bodyTransform.localEulerAngles = new Vector3(rotation * Mathf.Rad2Deg, 0f, 0f);
 		hullTransform.localEulerAngles = new Vector3(0f, 0f, rotationBody * Mathf.Rad2Deg);
 		shadowTransform.localEulerAngles = new Vector3(90f, 0f, rotationShadow * Mathf.Rad2Deg);
@@ -841,7 +839,7 @@ public class Player : MonoBehaviour {
 		if(!octagonManager.IsEndlessMode()) {
 			int currentLevelIndex = octagonManager.GetCurrentLevelIndex();
 			if(currentLevelIndex < 10) {
-				maxSpeed = 0.55f + (float)currentLevelIndex * 0.015f;
+				maxSpeed = 0.55f + currentLevelIndex * 0.015f;
 			} else if(currentLevelIndex > 10 && currentLevelIndex < 36) {
 				maxSpeed += (currentLevelIndex - 10) * 0.01f;
 			} else if(currentLevelIndex > 35 && currentLevelIndex < 45) {
