@@ -858,7 +858,7 @@ public class GUIManager : MonoBehaviour {
 	
 	private Vector3 guiScreenPosToCameraPos(Vector3 guiPos)
 	{
-        return mainCamera.ScreenToWorldPoint(new Vector3(((float)Screen.height) / 640f * guiPos.x, Screen.height - ((float)Screen.height) / 640f * guiPos.y, guiPos.z));
+        return mainCamera.ScreenToWorldPoint(new Vector3(Screen.height / 640f * guiPos.x, Screen.height - Screen.height / 640f * guiPos.y, guiPos.z));
 	}
 
 	private void ShowGameScore(bool show)
@@ -1820,11 +1820,11 @@ public class GUIManager : MonoBehaviour {
 	{
 		string subject = "Octagon feedback";
 		string recipient = "support@studio.example";
-		string force = "*** " + SystemInfo.operatingSystem + ", " + SystemInfo.deviceModel + ", v. " + bundleVersion + " ***";
+		string body = "*** " + SystemInfo.operatingSystem + ", " + SystemInfo.deviceModel + ", v. " + bundleVersion + " ***";
 		
-		Debug.Log(force);
+		Debug.Log(body);
 		
-		EtceteraAndroid.showEmailComposer(recipient, subject, force, false);
+		EtceteraAndroid.showEmailComposer(recipient, subject, body, false);
 	}
 	
 	public void ShareMessage(string message)

@@ -17,7 +17,7 @@ public class OctagonPart : MonoBehaviour
     // pivot position of the part container
     private Vector2 pivot;
     
-    // volve rotation side: 0, 1, 2, 3, 4, 5, 6, 7 * 45 degrees
+    // rotation side: 0, 1, 2, 3, 4, 5, 6, 7 * 45 degrees
     private int side;
 
     // from position (Z) of the part model
@@ -159,11 +159,11 @@ public class OctagonPart : MonoBehaviour
 
         // The full list is used for every join type except Right. Right uses the list with only
         // the +X wedge, and the vertex count then cuts off the tail.
-        int[] assignIndecesRight = assignIndeces;
+        int[] usedAssignIndeces = assignIndeces;
 
         if (joinType == ObstacleJoinType.Right)
         {
-            assignIndecesRight = assignIndecesLeft;
+            usedAssignIndeces = assignIndecesLeft;
         }
 
 
@@ -194,7 +194,7 @@ public class OctagonPart : MonoBehaviour
         for (int i = 0; i < vertexCount; i++)
         {
             uvs[i] = new Vector2(0f, 0.75f);
-            vertices[i] = octagonVertices[assignIndecesRight[i]];
+            vertices[i] = octagonVertices[usedAssignIndeces[i]];
             indeces[i] = i;
         }
 
