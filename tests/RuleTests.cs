@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules, branches and error paths that the jobs rest on, part by part.</summary>
+/// <summary>The rules, branches and error paths that play rests on, class by class.</summary>
 public class OctagonManagerRules
 {
 	[Fact]

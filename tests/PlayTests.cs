@@ -7,8 +7,8 @@ using Prime31;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One short test a job of the game, run through the host's scene as a player runs it.</summary>
-public class JobTests
+/// <summary>What a player does in the game, run through the host's scene as a player runs it.</summary>
+public class PlayTests
 {
 	[Fact]
 	public void StartShowsTheMainMenuAndTheControlsAlertOnTheFirstLaunch()
