@@ -951,23 +951,23 @@ public partial class OctagonGenerator : MonoBehaviour {
 			
 			int direction = RandomInt(1) * 2 - 1; //generate 1 or -1
 			
-			OctagonPart op1 = null;
+			OctagonPart nextPart = null;
 			
 			if(direction == 1) {
-				op1 = AddNextPart(zPos, zPos + obstHeight, currentOctagonPart.GetPivot(), currentSide, true);
+				nextPart = AddNextPart(zPos, zPos + obstHeight, currentOctagonPart.GetPivot(), currentSide, true);
 			} else {
-				op1 = AddNextPart(zPos, zPos + obstHeight, currentOctagonPart.GetPivot(), currentSide, false);
+				nextPart = AddNextPart(zPos, zPos + obstHeight, currentOctagonPart.GetPivot(), currentSide, false);
 			}
 			
 			AddObstacle(zPos + halfObstHeight, currentOctagonPart.GetPivot(), currentSide);
 			
 			if(direction == 1) {
-				AddNextPart(zPos, zPos + obstHeight, op1.GetPivot(), currentSide, true);
+				AddNextPart(zPos, zPos + obstHeight, nextPart.GetPivot(), currentSide, true);
 			} else {
-				AddNextPart(zPos, zPos + obstHeight, op1.GetPivot(), currentSide, false);
+				AddNextPart(zPos, zPos + obstHeight, nextPart.GetPivot(), currentSide, false);
 			}
 			
-			AddObstacle(zPos + halfObstHeight, op1.GetPivot(), currentSide);
+			AddObstacle(zPos + halfObstHeight, nextPart.GetPivot(), currentSide);
 			
 			zPos += height;
 		}
