@@ -443,10 +443,10 @@ public class GUIManager : MonoBehaviour {
 		alertViewScreen.gameObject.SetActive(false);
 
 		this.ShowGameScore(false);
-		gameScore.transform.position = guiScreenPosToCameraPos(new Vector3(45, 45, 1f * 10));
+		gameScore.transform.position = guiScreenPosToCameraPos(new Vector3(45, 45, 10f));
 
-		startGameScreenMiniOctagons.transform.position = guiScreenPosToCameraPos(new Vector3((float)(Screen.width) / Screen.height * 320f - 245, 504, 1f * 10));
-		creditsScreenMiniOctagons.transform.position = guiScreenPosToCameraPos(new Vector3(81, 76, 1f * 10));
+		startGameScreenMiniOctagons.transform.position = guiScreenPosToCameraPos(new Vector3((float)Screen.width / Screen.height * 320f - 245, 504, 10f));
+		creditsScreenMiniOctagons.transform.position = guiScreenPosToCameraPos(new Vector3(81, 76, 10f));
 		octagonLogo.IsVisible = false;
 
 		startGameScreenMiniOctagons.SetActive(false);

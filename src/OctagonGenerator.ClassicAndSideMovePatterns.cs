@@ -36,7 +36,7 @@ public partial class OctagonGenerator : MonoBehaviour
 		float octagonStep = width - space; // octagon progress step (space)
 		// Example: 2 octagons give 4 sides; with width 35 and space 10 the step is 25 and length
 		// is 3*25 + 35 - 5 = 105.
-		float length = (octagonSides - 1) * octagonStep + width - (5f * 1f);
+		float length = (octagonSides - 1) * octagonStep + width - 5f;
 		
 		// Called before the pivot, side and z are read from currentOctagonPart, so the continuity
 		// it sets up is what this section reads.
@@ -137,7 +137,7 @@ public partial class OctagonGenerator : MonoBehaviour
 		}
 
 		float octagonStep = width - space; // octagon progress step (space)
-		float length = (octagonSides - 1) * octagonStep + width - (5f * 1f);
+		float length = (octagonSides - 1) * octagonStep + width - 5f;
 		
 		PrepareContinuity (space);
 		

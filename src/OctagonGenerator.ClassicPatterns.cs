@@ -381,7 +381,7 @@ public partial class OctagonGenerator : MonoBehaviour
 
         int sideDir = RandomInt(1) * 2 - 1;
         int rowCount = RandomInt(2, 5);
-        bool sideType = RandomInt(1) != 0 ? true : false;
+        bool sideType = RandomInt(1) != 0;
 
         // The whole block is rowCount gaps long; with spaceZ 30 and 4 rows, 120.
         float allRowZ = rowCount * spaceZ;
@@ -1117,10 +1117,10 @@ public partial class OctagonGenerator : MonoBehaviour
 
                 // Redrawn until it differs from whichObstacle, so the second obstacle never lands
                 // on the same lane as the first.
-                int whichFreeCol = RandomInt(2);
-                while (whichFreeCol == whichObstacle)
+                int whichSecondObstacle = RandomInt(2);
+                while (whichSecondObstacle == whichObstacle)
                 {
-                    whichFreeCol = RandomInt(2);
+                    whichSecondObstacle = RandomInt(2);
                 }
 
                 OctagonPart obstaclePart = currentOctagonPart;
@@ -1136,13 +1136,13 @@ public partial class OctagonGenerator : MonoBehaviour
                 AddObstacle(obstacleZ, obstaclePart.GetPivot(), obstaclePart.GetSide());
 
                 obstaclePart = currentOctagonPart;
-                if (whichFreeCol == 1)
+                if (whichSecondObstacle == 1)
                 {
                     // Both this obstacle and the one above fall on two different lanes of the
                     // three, so exactly one of the three lanes stays without an obstacle.
                     obstaclePart = oneSideOverPart;
                 }
-                else if (whichFreeCol == 2)
+                else if (whichSecondObstacle == 2)
                 {
                     obstaclePart = twoSidesOverPart;
                 }
