@@ -338,7 +338,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 		while(dis > 0 && currentZ < levelLength) {
 			// Keeps the panel from before this step so an alternate branch can grow from the same
 			// pivot.
-			OctagonPart tempOctagonPart = currentOctagonPart;
+			OctagonPart prevOctagonPart = currentOctagonPart;
 			
 			if(!currentOctagonPart || jumpCounter == 3) {
 				currentOctagonPart = AddPart(prevLineZ, prevLineZ + lineWidth, pivot, currentSide);
@@ -356,9 +356,9 @@ public partial class OctagonGenerator : MonoBehaviour {
 				if(direction == 1) {
 					// Adds a mirror panel stepping the other way from the same previous panel, so
 					// the player has two branches.
-					obstacleParent = AddNextPart(prevLineZ, prevLineZ + lineWidth, tempOctagonPart.GetPivot(), currentSide, false);
+					obstacleParent = AddNextPart(prevLineZ, prevLineZ + lineWidth, prevOctagonPart.GetPivot(), currentSide, false);
 				} else {
-					obstacleParent = AddNextPart(prevLineZ, prevLineZ + lineWidth, tempOctagonPart.GetPivot(), currentSide, true);
+					obstacleParent = AddNextPart(prevLineZ, prevLineZ + lineWidth, prevOctagonPart.GetPivot(), currentSide, true);
 				}
 				
 				// A coin flip picks which branch gets the obstacle, so the other stays open.
@@ -443,7 +443,7 @@ public partial class OctagonGenerator : MonoBehaviour {
 		
 		//generation
 		while(dis > 0 && currentZ < levelLength) {
-			OctagonPart tempOctagonPart = currentOctagonPart;
+			OctagonPart prevOctagonPart = currentOctagonPart;
 			
 			if(!currentOctagonPart || jumpCounter == 3) {
 				currentOctagonPart = AddPart(prevLineZ, prevLineZ + lineWidth, pivot, currentSide);
@@ -459,13 +459,13 @@ public partial class OctagonGenerator : MonoBehaviour {
 				OctagonPart otherOctagonPart = null;
 				
 				if(direction == 1) {
-					otherOctagonPart = AddNextPart(prevLineZ, prevLineZ + lineWidth, tempOctagonPart.GetPivot(), currentSide, false);
+					otherOctagonPart = AddNextPart(prevLineZ, prevLineZ + lineWidth, prevOctagonPart.GetPivot(), currentSide, false);
 				} else {
-					otherOctagonPart = AddNextPart(prevLineZ, prevLineZ + lineWidth, tempOctagonPart.GetPivot(), currentSide, true);
+					otherOctagonPart = AddNextPart(prevLineZ, prevLineZ + lineWidth, prevOctagonPart.GetPivot(), currentSide, true);
 				}
 				
 				// The third option continues straight on the previous panel's own face.
-				OctagonPart anotherOctagonPart = AddPart(prevLineZ, prevLineZ + lineWidth, tempOctagonPart.GetPivot(), tempOctagonPart.GetSide());
+				OctagonPart anotherOctagonPart = AddPart(prevLineZ, prevLineZ + lineWidth, prevOctagonPart.GetPivot(), prevOctagonPart.GetSide());
 				
 				//randomize obstacle parent
 				int obstacleParentIndex1 = RandomInt(2);
@@ -1073,17 +1073,17 @@ public partial class OctagonGenerator : MonoBehaviour {
 		
 		//generation
 		while(dis > 0 && currentZ < levelLength) {
-			OctagonPart tempOctagonPart = null;
+			OctagonPart prevOctagonPart = null;
 			
 			if(!currentOctagonPart) {
-				tempOctagonPart = AddPart(prevLineZ, prevLineZ + lineWidth, pivot, currentSide);
+				prevOctagonPart = AddPart(prevLineZ, prevLineZ + lineWidth, pivot, currentSide);
 			} else if(direction == 1) {
-				tempOctagonPart = AddOutPart(prevLineZ, prevLineZ + lineWidth, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), true);
+				prevOctagonPart = AddOutPart(prevLineZ, prevLineZ + lineWidth, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), true);
 			} else {
-				tempOctagonPart = AddOutPart(prevLineZ, prevLineZ + lineWidth, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), false);
+				prevOctagonPart = AddOutPart(prevLineZ, prevLineZ + lineWidth, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), false);
 			}
 			
-			currentOctagonPart = tempOctagonPart;
+			currentOctagonPart = prevOctagonPart;
 			
 			float by = prevLineZ + lineWidth - recordedLineZ;
 			dis -= by;
@@ -1139,17 +1139,17 @@ public partial class OctagonGenerator : MonoBehaviour {
 		
 		//generation
 		while(dis > 0 && currentZ < levelLength) {
-			OctagonPart tempOctagonPart = null;
+			OctagonPart prevOctagonPart = null;
 			
 			if(!currentOctagonPart) {
-				tempOctagonPart = AddPart(prevLineZ, prevLineZ + lineWidth, pivot, currentSide);
+				prevOctagonPart = AddPart(prevLineZ, prevLineZ + lineWidth, pivot, currentSide);
 			} else if(direction == 1) {
-				tempOctagonPart = AddOutPart(prevLineZ, prevLineZ + lineWidth, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), true);
+				prevOctagonPart = AddOutPart(prevLineZ, prevLineZ + lineWidth, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), true);
 			} else {
-				tempOctagonPart = AddOutPart(prevLineZ, prevLineZ + lineWidth, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), false);
+				prevOctagonPart = AddOutPart(prevLineZ, prevLineZ + lineWidth, currentOctagonPart.GetPivot(), currentOctagonPart.GetSide(), false);
 			}
 			
-			currentOctagonPart = tempOctagonPart;
+			currentOctagonPart = prevOctagonPart;
 			
 			jumpCounter--;
 			
