@@ -28,11 +28,11 @@ public partial class OctagonGenerator : MonoBehaviour
 			gapLength = RandomInt((int)gapLengthEnd);
 		}
 		float diffLength = partLength - gapLength;
-		// The budget is set so the loop lays between minPartCount and maxPartCount parts. The first
-		// part uses up partLength and each later one uses diffLength, and the 5 keeps a
+		// The budget is set so the loop lays between minPartCount and maxPartCount parts. The
+		// first part uses up partLength and each later one uses diffLength, and the 5 keeps a
 		// budget of exactly n parts from allowing one more. At difficultyMultiplier 0 (part 80,
-		// gap 30, diff 50) with 4 sides the range is 3*50+80-5 = 225 to the same 225, which gives
-		// 4 parts.
+		// gap 30, diff 50) with 4 parts the range is 3*50+80-5 = 225 to the same 225, which
+		// gives 4 parts.
 		float remainingLength = RandomInt((int)((minPartCount - 1) * diffLength + partLength - 5f), (int)((maxPartCount - 1) * diffLength + partLength - 5f));
 		PrepareContinuity(gapLength);
 		Vector2 pivot = new Vector2();
@@ -83,9 +83,9 @@ public partial class OctagonGenerator : MonoBehaviour
 			}
 			currentOctagonPart = mainPart;
 			prevSidePart = sidePart;
-			// On the first pass this equals partLength. After that, fromPos has moved by
-			// part-gap and toPosPrev sits at the previous end, so each step is partLength
-			// - gapLength. With part 80 and gap 30, currentZ moves 80, then 50, 50 and so on.
+			// On the first pass this equals partLength. After that, fromPos has moved by part-gap
+			// and toPosPrev sits at the previous end, so each step is partLength - gapLength. With
+			// part 80 and gap 30, currentZ moves 80, then 50, 50 and so on.
 			float stepLength = fromPos + partLength - toPosPrev;
 			remainingLength -= stepLength;
 			prevCurrentZ = currentZ;
